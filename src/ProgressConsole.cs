@@ -1,0 +1,16 @@
+using System;
+using CALBETO.Visual.Components.Constants;
+
+namespace CALBETO.Visual.Components.Util
+{
+    /// <summary>
+    /// Progress sink that prints each progress message as one console line.
+    /// </summary>
+    public class ProgressConsole : TimedProgressAdapter
+    {
+        protected override void DoProgressOutput(ProgressInfo info)
+        {
+            Console.WriteLine(info.Message);
+        }
+    }
+}

@@ -1,0 +1,524 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace CALBETO.Visual.Components.Util.RuleParser
+{
+  #region SyntaxTreeGenerator
+
+  /// <summary>
+  /// Creates an in memory object representation of a rule syntax tree.
+  /// </summary>
+  internal class SyntaxTreeGenerator : Antlr.Runtime.Tree.ITreeVisitorAction
+  {
+    public SyntaxTreeGenerator()
+    {
+      _currentNodeStack = new Stack<RuleNode>();
+      _currentParent = null;
+      _currentNode = null;
+      TreeRoot = null;
+    }
+
+    #region Getter/Setter
+
+    public RuleRootNode TreeRoot { get; private set; }
+
+    #endregion
+
+    #region Implementation ITreeVisitorAction
+
+    /// <summary>
+    /// Called on entering each ANTLR node. Nodes that can have children are pushed and become
+    /// _currentParent. Leaf nodes are pushed but leave the parent unchanged, so Post must pop every
+    /// pushed node and restore the parent only for the container types.
+    /// </summary>
+    public object Pre(object t)
+    {
+      Antlr.Runtime.Tree.CommonTree node = (Antlr.Runtime.Tree.CommonTree)t;
+      switch (node.Type)
+      {
+        case RuleLanguageParser.Root:
+        case RuleLanguageParser.FitItem:
+        case RuleLanguageParser.Item:
+        case RuleLanguageParser.BoQ:
+        case RuleLanguageParser.QTO:
+
+          // QTI is the fallback when node.Type is Root.
+          RuleObjectType rootObjectType = RuleObjectType.QTI;
+
+          if (node.Type == RuleLanguageParser.FitItem)
+            rootObjectType = RuleObjectType.FitItem;
+          else if (node.Type == RuleLanguageParser.Item)
+            rootObjectType = RuleObjectType.Object;
+          else if (node.Type == RuleLanguageParser.BoQ)
+            rootObjectType = RuleObjectType.BoQ;
+          else if (node.Type == RuleLanguageParser.QTO)
+            rootObjectType = RuleObjectType.QTO;
+
+          // Each root-type token replaces TreeRoot, so only the last root seen is kept.
+          TreeRoot = new RuleRootNode(rootObjectType);
+          _currentNode = TreeRoot;
+          _currentNodeStack.Push(_currentNode);
+          _currentParent = _currentNode;
+
+          break;
+
+        case RuleLanguageParser.Path:
+        case RuleLanguageParser.FitItem_P:
+        case RuleLanguageParser.FitItem_QTI:
+        case RuleLanguageParser.Item_P:
+        case RuleLanguageParser.BoQ_P:
+        case RuleLanguageParser.QTO_P:
+        case RuleLanguageParser.WorkItem_P:
+        case RuleLanguageParser.WorkItem_QTI:
+        case RuleLanguageParser.Activity_P:
+        case RuleLanguageParser.CostElm_P:
+        case RuleLanguageParser.QTODetail_P:
+        case RuleLanguageParser.CostElmQTO_P:
+
+          // Path maps to the default QTI.
+          RuleObjectType predObjectType = RuleObjectType.QTI;
+
+          if (node.Type == RuleLanguageParser.FitItem_P)
+            predObjectType = RuleObjectType.FitItem;
+          else if (node.Type == RuleLanguageParser.FitItem_QTI)
+            predObjectType = RuleObjectType.FitItem_QTI;
+          else if (node.Type == RuleLanguageParser.Item_P)
+            predObjectType = RuleObjectType.Object;
+          else if (node.Type == RuleLanguageParser.BoQ_P)
+            predObjectType = RuleObjectType.BoQ;
+          else if (node.Type == RuleLanguageParser.QTO_P)
+            predObjectType = RuleObjectType.QTO;
+          else if (node.Type == RuleLanguageParser.WorkItem_P)
+            predObjectType = RuleObjectType.WorkItem;
+          else if (node.Type == RuleLanguageParser.WorkItem_QTI)
+            predObjectType = RuleObjectType.WorkItem_QTI;
+          else if (node.Type == RuleLanguageParser.Activity_P)
+            predObjectType = RuleObjectType.Activity;
+          else if (node.Type == RuleLanguageParser.CostElm_P)
+            predObjectType = RuleObjectType.CostElm;
+          else if (node.Type == RuleLanguageParser.QTODetail_P)
+            predObjectType = RuleObjectType.QTODetail;
+          else if (node.Type == RuleLanguageParser.CostElmQTO_P)
+            predObjectType = RuleObjectType.CostElmQTO;
+
+
+          _currentNode = new PredicateNode(_currentParent, predObjectType);
+          _currentNodeStack.Push(_currentNode);
+          _currentParent = _currentNode;
+          break;
+
+        case RuleLanguageParser.And:
+        case RuleLanguageParser.Or:
+          LogicalOperatorNode.ELogicalOperatorType eLogicalOperator = LogicalOperatorNode.ELogicalOperatorType.OR;
+          if (node.Type == RuleLanguageParser.And)
+            eLogicalOperator = LogicalOperatorNode.ELogicalOperatorType.AND;
+          _currentNode = new LogicalOperatorNode(_currentParent, eLogicalOperator);
+          _currentNodeStack.Push(_currentNode);
+          _currentParent = _currentNode;
+          break;
+
+        case RuleLanguageParser.RoundBracketLeft:
+        case RuleLanguageParser.RoundBracketRight:
+          _currentNode = new BracketNode(_currentParent, (node.Type == RuleLanguageParser.RoundBracketLeft));
+          _currentNodeStack.Push(_currentNode);
+          break;
+
+        case RuleLanguageParser.CurlyBracketLeft:
+        case RuleLanguageParser.CurlyBracketRight:
+          _currentNode = new CurlyBracketNode(_currentParent, (node.Type == RuleLanguageParser.CurlyBracketLeft));
+          _currentNodeStack.Push(_currentNode);
+          break;
+
+        case RuleLanguageParser.ComparisonOperator:
+          // Unknown operator text falls back to Equal.
+          RulePredicate.ComparisonOperatorType opType = RulePredicate.ComparisonOperatorType.Equal;
+          switch (node.Text)
+          {
+            case "==":
+              opType = RulePredicate.ComparisonOperatorType.Equal;
+              break;
+            case "<":
+              opType = RulePredicate.ComparisonOperatorType.Less;
+              break;
+            case "<=":
+              opType = RulePredicate.ComparisonOperatorType.LessEqual;
+              break;
+            case ">":
+              opType = RulePredicate.ComparisonOperatorType.Greater;
+              break;
+            case ">=":
+              opType = RulePredicate.ComparisonOperatorType.GreaterEqual;
+              break;
+            case "!=":
+              opType = RulePredicate.ComparisonOperatorType.NotEqual;
+              break;
+          }
+          _currentNode = new AttrPredicateNode(_currentParent, opType);
+          _currentNodeStack.Push(_currentNode);
+          _currentParent = _currentNode;
+          break;
+
+        case RuleLanguageParser.AttributeName:
+          _currentNode = new AttributeNameNode(_currentParent, node.Text);
+          _currentNodeStack.Push(_currentNode);
+          break;
+
+        case RuleLanguageParser.TextValue:
+          _currentNode = new TextValueNode(_currentParent, node.Text);
+          _currentNodeStack.Push(_currentNode);
+          break;
+
+        case RuleLanguageParser.NumberValue:
+          _currentNode = new NumberValueNode(_currentParent, node.Text);
+          _currentNodeStack.Push(_currentNode);
+          break;
+
+        case RuleLanguageParser.Unit:
+          _currentNode = new UnitNode(_currentParent, node.Text);
+          _currentNodeStack.Push(_currentNode);
+          break;
+
+        case RuleLanguageParser.Multiply:
+        case RuleLanguageParser.Divide:
+        case RuleLanguageParser.Plus:
+        case RuleLanguageParser.Minus:
+          RulePredicate.MathOperatorType mathOpType = RulePredicate.MathOperatorType.Undefined;
+          switch (node.Type)
+          {
+            case RuleLanguageParser.Multiply:
+              mathOpType = RulePredicate.MathOperatorType.Multiply;
+              break;
+            case RuleLanguageParser.Divide:
+              mathOpType = RulePredicate.MathOperatorType.Divide;
+              break;
+            case RuleLanguageParser.Plus:
+              mathOpType = RulePredicate.MathOperatorType.Plus;
+              break;
+            case RuleLanguageParser.Minus:
+              mathOpType = RulePredicate.MathOperatorType.Minus;
+              break;
+          }
+          _currentNode = new FormulaAttrPredicateElementNode(_currentParent, mathOpType);
+          _currentNodeStack.Push(_currentNode);
+          _currentParent = _currentNode;
+          break;
+
+        case RuleLanguageParser.Semicolon:
+          _currentNode = new SemicolonNode(_currentParent);
+          _currentNodeStack.Push(_currentNode);
+          break;
+
+        // An 'all' flag marks its enclosing predicate. The flag itself is a leaf, and the Post
+        // switch does nothing extra for it.
+        case RuleLanguageParser.Flag_All:
+          _currentNode = new FlagNode(_currentParent);
+          _currentNodeStack.Push(_currentNode);
+          PredicateNode predNode = _currentParent as PredicateNode;
+          if (predNode != null)
+          {
+            predNode.AllAssociations = true;
+          }
+          break;
+
+      }
+      return t;
+    }
+
+
+    /// <summary>
+    /// Called on leaving each ANTLR node. The container types restore _currentParent to the parent
+    /// of the node being closed. This relies on _currentNode still being that node, which holds
+    /// because its children have already been popped and Peek restored it.
+    /// </summary>
+    public object Post(object t)
+    {
+      Antlr.Runtime.Tree.CommonTree node = (Antlr.Runtime.Tree.CommonTree)t;
+
+      // Tokens that Pre ignores push nothing, so this guard keeps an empty stack from throwing
+      // here.
+      if (_currentNodeStack.Count == 0 || _currentNode == null)
+      {
+        return t;
+      }
+
+      _currentNodeStack.Pop();
+
+      switch (node.Type)
+      {
+        case RuleLanguageParser.Root:
+        case RuleLanguageParser.FitItem:
+        case RuleLanguageParser.Item:
+        case RuleLanguageParser.BoQ:
+        case RuleLanguageParser.QTO:
+
+          _currentParent = _currentNode.Parent;
+          break;
+
+        case RuleLanguageParser.Path:
+        case RuleLanguageParser.FitItem_P:
+        case RuleLanguageParser.FitItem_QTI:
+        case RuleLanguageParser.Item_P:
+        case RuleLanguageParser.BoQ_P:
+        case RuleLanguageParser.QTO_P:
+        case RuleLanguageParser.WorkItem_P:
+        case RuleLanguageParser.WorkItem_QTI:
+        case RuleLanguageParser.Activity_P:
+        case RuleLanguageParser.CostElm_P:
+        case RuleLanguageParser.QTODetail_P:
+        case RuleLanguageParser.CostElmQTO_P:
+
+          _currentParent = _currentNode.Parent;
+          break;
+
+        case RuleLanguageParser.And:
+        case RuleLanguageParser.Or:
+
+          _currentParent = _currentNode.Parent;
+          break;
+
+        case RuleLanguageParser.ComparisonOperator:
+
+          _currentParent = _currentNode.Parent;
+          break;
+
+
+
+        case RuleLanguageParser.RoundBracketLeft:
+        case RuleLanguageParser.RoundBracketRight:
+          break;
+        case RuleLanguageParser.CurlyBracketLeft:
+        case RuleLanguageParser.CurlyBracketRight:
+          break;
+        case RuleLanguageParser.AttributeName:
+          break;
+        case RuleLanguageParser.TextValue:
+          break;
+        case RuleLanguageParser.NumberValue:
+          break;
+        case RuleLanguageParser.Unit:
+          break;
+        case RuleLanguageParser.Multiply:
+        case RuleLanguageParser.Divide:
+        case RuleLanguageParser.Plus:
+        case RuleLanguageParser.Minus:
+          _currentParent = _currentNode.Parent;
+          break;
+      }
+
+      // The node below on the stack becomes current again, ready for the next sibling or for its
+      // own Post.
+      if (_currentNodeStack.Count > 0)
+        _currentNode = _currentNodeStack.Peek();
+      else
+        _currentNode = null;
+      return t;
+    }
+
+    #endregion
+
+    #region Private Members
+
+    private RuleNode _currentNode;
+    private Stack<RuleNode> _currentNodeStack;
+    private RuleNode _currentParent;
+
+    #endregion
+
+  }
+
+  #endregion
+
+  #region PredicateNodeFinder
+
+  /// <summary>
+  /// Collects every PredicateNode reached by the base traversal. Children of a predicate are
+  /// visited only if the base visitor does so.
+  /// </summary>
+  internal class PredicateNodeFinder : SyntaxTreeVisitor
+  {
+    #region Constructors
+
+    public PredicateNodeFinder()
+    {
+      PredicateNodes = new List<PredicateNode>();
+    }
+
+    #endregion
+
+    #region Properties
+
+    public List<PredicateNode> PredicateNodes
+    {
+      get;
+      private set;
+    }
+
+    #endregion
+
+    #region SyntaxTreeVisitor Members
+
+    /// <summary>
+    /// Results are reset per root, so one finder can be reused for several trees.
+    /// </summary>
+    public override void Visit(RuleRootNode node)
+    {
+      // first clean PredicateNodes from a previous search
+      PredicateNodes.Clear();
+
+      base.Visit(node);
+    }
+
+    public override void Visit(PredicateNode node)
+    {
+      PredicateNodes.Add(node);
+    }
+
+    #endregion
+
+  }
+
+  #endregion
+
+  #region FlagNode
+
+  /// <summary>
+  /// Node type for the 'all' flag of a predicate, indicating that every element of the chosen set must meet the rule.
+  /// </summary>
+  internal class FlagNode : RuleNode
+  {
+    #region Constructors
+
+    public FlagNode(RuleNode parent)
+      : base(parent)
+    {
+    }
+
+    #endregion
+
+    #region Methods
+
+    public override void AddChild(RuleNode child)
+    {
+      // nothing
+    }
+
+    public override string GetFormula(bool internalFormat)
+    {
+      StringBuilder sb = new StringBuilder(" all");
+      return sb.ToString();
+    }
+
+    #endregion
+
+    #region RuleNode Members
+
+    public override void Accept(ISyntaxTreeVisitor visitor)
+    {
+      visitor.Visit(this);
+    }
+
+    #endregion
+
+  }
+
+  #endregion
+
+  #region EvaluationContextFinder
+
+  /// <summary>
+  /// Retrieves information about required context data to check a rule.
+  /// </summary>
+  internal class EvaluationContextFinder : SyntaxTreeVisitor
+  {
+    #region Properties
+
+    public bool NeedContext
+    {
+      get;
+      private set;
+    }
+
+    #endregion
+
+    #region SyntaxTreeVisitor Members
+
+    /// <summary>
+    /// NeedContext is reset on each root and becomes true once any predicate of a listed type is
+    /// seen.
+    /// </summary>
+    public override void Visit(RuleRootNode node)
+    {
+      // first clean Nodes from a previous search
+      NeedContext = false;
+
+      base.Visit(node);
+    }
+
+    public override void Visit(PredicateNode node)
+    {
+      // Context is required for these sets
+      if (node.Type == RuleObjectType.QTO ||
+          node.Type == RuleObjectType.BoQ ||
+          node.Type == RuleObjectType.CostElmQTO ||
+          node.Type == RuleObjectType.CostElm ||
+          node.Type == RuleObjectType.QTO ||
+          node.Type == RuleObjectType.QTODetail)
+      {
+        NeedContext = true;
+      }
+    }
+
+    #endregion
+
+  }
+
+  #endregion
+
+  #region AttributeNameNodeFinder
+
+  /// <summary>
+  /// Collects AttributeNameNodes in visiting order; the list is reset for each root.
+  /// </summary>
+  internal class AttributeNameNodeFinder : SyntaxTreeVisitor
+  {
+    #region Constructors
+
+    public AttributeNameNodeFinder()
+    {
+      AttributeNameNodes = new List<AttributeNameNode>();
+    }
+
+    #endregion
+
+    #region Properties
+
+    public List<AttributeNameNode> AttributeNameNodes
+    {
+      get;
+      private set;
+    }
+
+    #endregion
+
+    #region SyntaxTreeVisitor Members
+
+    public override void Visit(RuleRootNode node)
+    {
+      // first clean AttributeNameTable from a previous search
+      AttributeNameNodes.Clear();
+
+      base.Visit(node);
+    }
+
+    public override void Visit(AttributeNameNode node)
+    {
+      AttributeNameNodes.Add(node);
+    }
+
+    #endregion
+
+  }
+
+  #endregion
+}
