@@ -1,5 +1,4 @@
 using System;
-using CALBETO.Visual.Components.Constants;
 
 namespace CALBETO.Visual.Components.Util
 {

@@ -98,7 +98,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
                 if (message.Length >= BufferLength / 2)
                     message = message.Substring(0, BufferLength / 2 - 1);
                 IOBuffer buffer;
-                buffer.ProcessId = (uint)Process.GetCurrentProcess().Id;
+                buffer.ProcessId = (uint)System.Diagnostics.Process.GetCurrentProcess().Id;
                 buffer.OpCode = opCode | EOperationCode.Unicode;
                 // Length counts chars including the terminator, e.g. "abc" gives 4.
                 buffer.Length = (uint)message.Length + 1;

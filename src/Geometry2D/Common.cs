@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace CALBETO.Visual.Components.Util.Geometry2D
 {
+    using Math = System.Math;
     public static class Common
     {
         public static void PrintDebug(BoundingBox bb)

@@ -4,6 +4,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Geometry2D
 {
+    using Math = System.Math;
     /// <summary>
     /// The box is an origin plus two edge vectors. The axes are not normalized or forced
     /// orthogonal, and Alpha is stored separately from them.

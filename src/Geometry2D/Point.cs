@@ -2,6 +2,7 @@ using System;
 
 namespace CALBETO.Visual.Components.Util.Geometry2D
 {
+	using Math = System.Math;
 	public class Point
 	{
 		private double _x;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace CALBETO.Visual.Components.Util.Geometry2D
 {
+	using Math = System.Math;
 	/// <summary>
 	/// Points are held twice, in the base list and in _points. Append and the copy constructor keep
 	/// both in step.

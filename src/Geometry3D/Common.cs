@@ -9,6 +9,7 @@ using CALBETO.Visual.Components.Util.Geometry2D;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     /// <summary>
     /// Contains a set of commonly used operatations in 3d.
     /// </summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using CALBETO.Visual.Components.Util.VMP;
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     public class Line : GeometricElement
     {
         Point _pointA;

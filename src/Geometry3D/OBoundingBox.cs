@@ -8,6 +8,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     /// <summary>
     /// An oriented box stored as one corner (the origin) plus three full-length edge vectors;
     /// corners are origin plus any subset of the edges. The edges need not be unit length or

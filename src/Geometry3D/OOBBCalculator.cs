@@ -8,6 +8,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     /// <summary>
     /// This class contains methods for calculation of OOBB's over octree.
     /// </summary>

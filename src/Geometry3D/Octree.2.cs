@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     /// <summary>
     /// Each tree level holds one point in _node and up to eight child trees, one per octant around
     /// that point. Points closer than _eps to a stored point are merged into it, so the tree never

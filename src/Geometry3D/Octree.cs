@@ -4,6 +4,7 @@ using CALBETO.Visual.Components.Util.Geometry2D;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     /// <summary>
     /// Octree that is its own root. Inserted points pass through a PointMerger, so points within
     /// Eps of an existing point are folded into that point.
@@ -11,6 +12,21 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
     [Serializable]
     public class Octree : OctreeChild
     {
+        /// <summary>
+        /// Child index of an octree node, x*4 + y*2 + z as OctreeChild.CalculateIndex gives it.
+        /// </summary>
+        public enum Vertex
+        {
+            Vertex0 = 0,
+            Vertex1 = 1,
+            Vertex2 = 2,
+            Vertex3 = 3,
+            Vertex4 = 4,
+            Vertex5 = 5,
+            Vertex6 = 6,
+            Vertex7 = 7
+        }
+
         /// <summary>
         /// When true, Insert rejects every point and the merger is dropped. Turning it off again
         /// rebuilds the tree.

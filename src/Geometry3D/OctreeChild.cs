@@ -2,6 +2,7 @@ using System;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     /// <summary>
     /// Octree container class 
     /// It represents one node 

@@ -3,6 +3,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+  using Math = System.Math;
   /// <summary>
   /// A plane in Hessian normal form: a point x lies on it when x·N equals D. N is kept at unit
   /// length so that x·N - D is a signed distance.

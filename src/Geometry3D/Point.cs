@@ -4,6 +4,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+	using Math = System.Math;
 	/// <summary> 
 	/// Point object. 
 	/// </summary>

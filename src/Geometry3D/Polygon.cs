@@ -4,6 +4,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
+    using Math = System.Math;
     /// <summary>
     /// Stores an ordered list of vertices for a planar polygon. The first and last entries may be
     /// the same Point instance to mark it closed, and the loops below drop that repeated end by

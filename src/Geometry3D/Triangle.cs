@@ -5,25 +5,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Geometry3D
 {
-	/// <summary>
-	/// Describes the location of a point relative to a triangle
-	/// </summary>
-	public enum EShapeClassification : byte
-	{
-		/// <summary>None</summary>
-		none,
-		/// <summary>Outside. Point is outside of triangle</summary>
-		outside,
-		/// <summary>On on vertex. Point is on vertex of triangle. Properties _tr.PointA, _tr.PointB and _tr.PointC hold index of the point on triangle </summary>
-		onVertex,
-		/// <summary>On edge. Point is on edge of triangle. Properties _tr.PointA, _tr.PointB and _tr.PointC hold index of edge's end point.
-		///  For instance idx = (1, -1, 0), means that point is on edge between indexes 1st and 2nd triangle vertex, -1 indicates no match 
-		///  and 0 point lies on element's 3rd vertex</summary>
-		onEdge,
-		/// <summary>Inside. Point is located inside of triangle</summary>
-		inside
-	}
-
+	using Math = System.Math;
 	/// <summary>
 	/// Represents a triangle in three-dimensional space
 	/// </summary>
@@ -1134,7 +1116,7 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
 				// the planes cross but the triangles do not.
 				if (maxB - minA <= epsContact || maxA - minB <= epsContact)
 				{
-					res |= EIntersectionResult.NoIntersection;
+					res |= EIntersectionResult.None;
 				}
 				else
 				{
@@ -1164,11 +1146,11 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
 					}
 					if (reject)
 					{
-						res |= EIntersectionResult.NoIntersection;
+						res |= EIntersectionResult.None;
 					}
 					else
 					{
-						res |= EIntersectionResult.Intersector;
+						res |= EIntersectionResult.Intersection;
 					}
 				}
 			}

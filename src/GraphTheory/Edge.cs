@@ -53,5 +53,16 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
         {
             _value = value;
         }
+
+        /// <summary>
+        /// Two edges are equal when From, To and Value are equal; null is not equal.
+        /// </summary>
+        public bool Equals(Edge<T,E> other)
+        {
+            return other != null
+                && System.Collections.Generic.EqualityComparer<T>.Default.Equals(_from, other._from)
+                && System.Collections.Generic.EqualityComparer<T>.Default.Equals(_to, other._to)
+                && System.Collections.Generic.EqualityComparer<E>.Default.Equals(_value, other._value);
+        }
     }
 }

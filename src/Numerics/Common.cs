@@ -4,6 +4,7 @@ using CALBETO.Visual.Components.Util.VMP;
 
 namespace CALBETO.Visual.Components.Util.Numerics
 {
+	using Math = System.Math;
 	public class Common
 	{
 		//==================================================================================

@@ -2,6 +2,7 @@ using System;
 
 namespace CALBETO.Visual.Components.Util.VMP
 {
+	using Math = System.Math;
 	/// <summary>
 	/// Matrix indexed as [row, column]; the dimensions are set once at construction.
 	/// </summary>

@@ -2,6 +2,7 @@ using System;
 
 namespace CALBETO.Visual.Components.Util.VMP
 {
+    using Math = System.Math;
     public class SpMatrix
     {
         protected int _dim;        // matix dimension

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace CALBETO.Visual.Components.Util.VMP
 {
+	using Math = System.Math;
 	/// <summary>
 	/// Dense vector of doubles whose dimension is the length of the backing array; arithmetic
 	/// operators return new instances, Normalize, Resize and CopyFrom change this one.

@@ -3,6 +3,7 @@ using System.Linq;
 
 namespace CALBETO.Visual.Components.Util.VMP
 {
+	using Math = System.Math;
 	using CALBETO.Visual.Components.Util.Geometry3D;
 
 	/// <summary>
