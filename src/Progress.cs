@@ -34,8 +34,7 @@ namespace CALBETO.Visual.Components.Util
 			{
 				if (value != _runProgress)
 				{
-					// Enabling writes one output at once and starts the timer. Disabling polls one
-					// last time instead of stopping the timer itself.
+					// Enabling writes one output at once and starts the timer. Disabling stops it.
 					_runProgress = value;
 					
 					if (_runProgress)
@@ -44,7 +43,7 @@ namespace CALBETO.Visual.Components.Util
 					}
 					else
 					{
-						DoTimerControlledOutput();
+						StopTimerControlledOutput();
 					}
 				}
 			}
@@ -53,12 +52,7 @@ namespace CALBETO.Visual.Components.Util
 		/// <summary>
 		/// Methode gibt an, ob der Fortschritt abgebrochen werden soll.
 		/// </summary>
-		public bool Abort
-		{
-			// Always false and writes are ignored, so it never stops the timer.
-			get { return false; }
-			set { }
-		}
+		public bool Abort { get; set; }
 
 		/// <summary>
 		/// Methode gibt an, ob alle aufgetretenen Informationen ausgegeben werden sollen.

@@ -269,9 +269,7 @@ namespace CALBETO.Visual.Components.Util
 
             if (elapsedSpan.Days > 0)
             {
-                // Milliseconds range from 0 to 999, so "00" pads but does not truncate; 5 ms shows
-                // as .05.
-                elapsedTime = String.Format("{0:00}.{1:00}:{2:00}:{3:00}.{4:00}",
+                elapsedTime = String.Format("{0:00}.{1:00}:{2:00}:{3:00}.{4:000}",
                                  elapsedSpan.Days,
                                  elapsedSpan.Hours,
                                  elapsedSpan.Minutes,
@@ -280,7 +278,7 @@ namespace CALBETO.Visual.Components.Util
             }
             else
             {
-                elapsedTime = String.Format("{0:00}:{1:00}:{2:00}.{3:00}",
+                elapsedTime = String.Format("{0:00}:{1:00}:{2:00}.{3:000}",
                      elapsedSpan.Hours,
                      elapsedSpan.Minutes,
                      elapsedSpan.Seconds,
@@ -526,7 +524,11 @@ namespace CALBETO.Visual.Components.Util
                                     System.Threading.Thread.CurrentThread.CurrentCulture;
                             });
                         var state = new State();
-                        t.Start(state);
+                        // The caller's culture must not flow into the fresh thread.
+                        using (System.Threading.ExecutionContext.SuppressFlow())
+                        {
+                            t.Start(state);
+                        }
                         t.Join();
                         _cultureInfoLanguageSettings = state.Result;
                     }
