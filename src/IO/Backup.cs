@@ -16,7 +16,7 @@ namespace CALBETO.Visual.Components.Util.IO
       {
         // Backups go in a "bak" subfolder of each directory; a backup already there is deleted
         // first, so only the latest backup is kept.
-        String destinationDirectory = directory + "\\bak";
+        String destinationDirectory = Path.Combine(directory, "bak");
 
         // Tyhjennetään, jos on
         if (Directory.Exists(destinationDirectory)) Directory.Delete(destinationDirectory, true);
@@ -47,7 +47,7 @@ namespace CALBETO.Visual.Components.Util.IO
           if (processFile)
           {
             String fileName = Path.GetFileName(filename);
-            String dest = destinationDirectory + "\\" + fileName;
+            String dest = Path.Combine(destinationDirectory, fileName);
 
             File.Copy(filename, dest, true);
           }
@@ -59,7 +59,7 @@ namespace CALBETO.Visual.Components.Util.IO
     {
       foreach (String directory in directories)
       {
-        String destinationDirectory = directory + "\\bak";
+        String destinationDirectory = Path.Combine(directory, "bak");
         if (Directory.Exists(destinationDirectory)) Directory.Delete(destinationDirectory, true);
       }
 
@@ -69,7 +69,7 @@ namespace CALBETO.Visual.Components.Util.IO
     {
       foreach (String directory in directories)
       {
-        String destinationDirectory = directory + "\\bak";
+        String destinationDirectory = Path.Combine(directory, "bak");
 
         if (Directory.Exists(destinationDirectory))
         {
@@ -77,7 +77,7 @@ namespace CALBETO.Visual.Components.Util.IO
           foreach (String filename in files)
           {
             String fileName = Path.GetFileName(filename);
-            String dest = directory + "\\" + fileName;
+            String dest = Path.Combine(directory, fileName);
 
             File.Copy(filename, dest, true);
           }
@@ -97,7 +97,7 @@ namespace CALBETO.Visual.Components.Util.IO
       foreach (String file in files)
       {
         String fileName = Path.GetFileName(file);
-        String tmpFile = Path.GetFullPath(path + "\\" + fileName);
+        String tmpFile = Path.GetFullPath(Path.Combine(path, fileName));
         String tmpFileName = tmpFile + TMPFILE_Postfix;
 
         if (File.Exists(tmpFileName))
@@ -120,7 +120,7 @@ namespace CALBETO.Visual.Components.Util.IO
       foreach (String file in files)
       {
         String fileName = Path.GetFileName(file);
-        String tmpFile = Path.GetFullPath(path + "\\" + fileName);
+        String tmpFile = Path.GetFullPath(Path.Combine(path, fileName));
         String tmpFileName = tmpFile + TMPFILE_Postfix;
 
         if (File.Exists(tmpFileName))
@@ -141,7 +141,7 @@ namespace CALBETO.Visual.Components.Util.IO
       foreach (String file in files)
       {
         String fileName = Path.GetFileName(file);
-        String tmpFile = Path.GetFullPath(path + "\\" + fileName);
+        String tmpFile = Path.GetFullPath(Path.Combine(path, fileName));
         String tmpFileName = tmpFile + TMPFILE_Postfix;
 
         if (File.Exists(tmpFileName))

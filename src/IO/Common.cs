@@ -61,7 +61,7 @@ namespace CALBETO.Visual.Components.Util.IO
                     string path = folder;
                     for (int iCreate = iLevel + 1; iCreate < levels.Length; iCreate++)
                     {
-                        path = path + "\\" + levels[iCreate];
+                        path = Path.Combine(path, levels[iCreate]);
                         if (!System.IO.Directory.Exists(path))
                         {
                             System.IO.Directory.CreateDirectory(path);

@@ -135,7 +135,7 @@ namespace CALBETO.Visual.Components.Util.IO
                 LockFileName = _altLockFileName;
             };
 
-            String location = _statusFileFolder + "\\" + LockFileName;
+            String location = Path.Combine(_statusFileFolder, LockFileName);
 
             try //lck file shared
             {
@@ -190,7 +190,7 @@ namespace CALBETO.Visual.Components.Util.IO
                 _statusFileDateTime = DateTime.Now.ToString(@"yyyy'-'MM'-'dd'T'HH':'mm':'ss");
                 _statusPCName = Environment.MachineName;
 
-                String location = _statusFileFolder + " \\" + StatusInfoFileName;
+                String location = Path.Combine(_statusFileFolder, StatusInfoFileName);
                 try //info file not sharable
                 {
                     // FileMode.Create truncates any earlier holder's content.
@@ -237,7 +237,7 @@ namespace CALBETO.Visual.Components.Util.IO
             try
             {
                 EFileAccessState retValue = EFileAccessState.noAccess;
-                String loc = _statusFileFolder + " \\" + StatusInfoFileName;
+                String loc = Path.Combine(_statusFileFolder, StatusInfoFileName);
                 FileStream _statusFileStream = new FileStream(loc,
                                                               FileMode.Open, FileAccess.Read);
                 StreamReader sr = new StreamReader(_statusFileStream, Encoding.Unicode);

@@ -225,7 +225,7 @@ namespace CALBETO.Visual.Components.Util.IO
       FolderLockState.EFileAccessState res = fileState.ReadStatusFile();
       switch (res)
       {
-        case FolderLockState.EFileAccessState.claimed:
+        case FolderLockState.EFileAccessState.noAccess:
           break;
         default:
           user = fileState.User;
