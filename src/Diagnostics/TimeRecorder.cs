@@ -16,7 +16,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 		static string _selectionChangedName = "<SelectionChanged>";
 		static int _autoGroupNum = 0;
 		public static string SubFolderName = "SubFolder";
-		public static string OutputParentFolder = ".\\TimeRecords\\";
+		public static string OutputParentFolder = Path.Combine(".", "TimeRecords");
 
 		static string _outputFilePath = string.Empty;
 
@@ -36,7 +36,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 			ClearLogFile();
 
 			//set file path when geting output file name
-			OutputParentFolder = ".\\TimeRecords\\";
+			OutputParentFolder = Path.Combine(".", "TimeRecords");
 			SubFolderName = "TestSubFolder";
 
 			//set print time for auto print
@@ -101,7 +101,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 
 		static string GetOutputFolder()
 		{
-			return OutputParentFolder + SubFolderName;
+			return Path.Combine(OutputParentFolder, SubFolderName);
 		}
 
 
@@ -315,8 +315,8 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 
 		public static void PrintTimesAll()
 		{
-			_outputFilePath = GetOutputFolder() +
-				"\\TimeResult-" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ".txt";
+			_outputFilePath = Path.Combine(GetOutputFolder(),
+				"TimeResult-" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ".txt");
 
 			CreateOutputPath(_outputFilePath);
 			foreach (KeyValuePair<string, List<KeyValuePair<string, DateTime>>> record in _timeListDict)
@@ -327,8 +327,8 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 
 		public static void PrintTimesAllInTicks()
 		{
-			_outputFilePath = GetOutputFolder() +
-				"\\TimeResult-" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ".txt";
+			_outputFilePath = Path.Combine(GetOutputFolder(),
+				"TimeResult-" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ".txt");
 
 			CreateOutputPath(_outputFilePath);
 			foreach (KeyValuePair<string, List<KeyValuePair<string, DateTime>>> record in _timeListDict)
@@ -392,7 +392,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 			if (intervalInMillisecond >= 500)
 			{
 				_intervalInMillisecond = intervalInMillisecond;
-				_autoPrintTimer.Interval = intervalInMillisecond;
+				AutoPrintTimer.Interval = intervalInMillisecond;
 			}
 		}
 
@@ -405,11 +405,11 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 		{
 			if (enable)
 			{
-				_autoPrintTimer.Start();
+				AutoPrintTimer.Start();
 			}
 			else
 			{
-				_autoPrintTimer.Stop();
+				AutoPrintTimer.Stop();
 			}
 		}
 
