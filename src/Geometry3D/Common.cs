@@ -649,7 +649,7 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
             double normAbsX = Math.Abs(normal.X);
             double normAbsY = Math.Abs(normal.Y);
             double normAbsZ = Math.Abs(normal.Z);
-            if (normAbsZ > normAbsX && normAbsZ > normAbsY)
+            if (normAbsZ >= normAbsX && normAbsZ >= normAbsY)
             {
                 // Starting at MaxValue/MinValue lets the first vertex set both bounds.
                 double tAminX = double.MaxValue;
@@ -664,7 +664,7 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
                 GetBoundingRectangleInPlaneXY(tB, ref tBminX, ref tBmaxX, ref tBminY, ref tBmaxY);
                 return BoundingRectanglesIntersect(tAminX, tAmaxX, tAminY, tAmaxY, tBminX, tBmaxX, tBminY, tBmaxY, eps);
             }
-            if (normAbsY > normAbsX && normAbsY > normAbsZ)
+            if (normAbsY >= normAbsX && normAbsY >= normAbsZ)
             {
                 double tAminX = double.MaxValue;
                 double tAminZ = double.MaxValue;
@@ -678,7 +678,7 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
                 GetBoundingRectangleInPlaneXZ(tB, ref tBminX, ref tBmaxX, ref tBminZ, ref tBmaxZ);
                 return BoundingRectanglesIntersect(tAminX, tAmaxX, tAminZ, tAmaxZ, tBminX, tBmaxX, tBminZ, tBmaxZ, eps);
             }
-            if (normAbsX > normAbsY && normAbsX > normAbsZ)
+            if (normAbsX >= normAbsY && normAbsX >= normAbsZ)
             {
                 double tAminY = double.MaxValue;
                 double tAminZ = double.MaxValue;

@@ -172,24 +172,29 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
                 {
                     // The largest-enough axis is chosen to avoid dividing by a near-zero
                     // component. For example, with thisDir (0, 4, 0) and plDiff (0, 2, 0), t =
-                    // 0.5.
+                    // 0.5. t2 is the parameter of rhs.PointB.
+                    Point plDiffB = rhs.PointB - this.PointB;
+                    double t2;
                     if (Math.Abs(thisDir.X) > intersectEPS)
                     {
                         t = plDiff.X / thisDir.X;
+                        t2 = plDiffB.X / thisDir.X;
                     }
                     else if (Math.Abs(thisDir.Y) > intersectEPS)
                     {
                         t = plDiff.Y / thisDir.Y;
+                        t2 = plDiffB.Y / thisDir.Y;
                     }
                     else if (Math.Abs(thisDir.Z) > intersectEPS)
                     {
                         t = plDiff.Z / thisDir.Z;
+                        t2 = plDiffB.Z / thisDir.Z;
                     }
                     else
                         return null;
 
-                    //if we have intersect point inside the line(eps ensures inside-ness) 
-                    if (-eps < t && t < 1 + eps)
+                    //if the two segments share a part (eps ensures inside-ness)
+                    if (-eps < Math.Max(t, t2) && Math.Min(t, t2) < 1 + eps)
                     {
                         // ic = -1 means collinear and overlapping; -2 means collinear but apart.
                         // Neither gives a single point, so null is returned in both cases.

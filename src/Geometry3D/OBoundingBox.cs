@@ -154,12 +154,12 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
             point0.Y = pointList[pind].Y;
             point0.Z = pointList[pind].Z;
 
-            pind = 6;
+            pind = 7;
             point1.X = pointList[pind].X;
             point1.Y = pointList[pind].Y;
             point1.Z = pointList[pind].Z;
 
-            pind = 7;
+            pind = 6;
             point2.X = pointList[pind].X;
             point2.Y = pointList[pind].Y;
             point2.Z = pointList[pind].Z;
@@ -179,12 +179,12 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
             point0.Y = pointList[pind].Y;
             point0.Z = pointList[pind].Z;
 
-            pind = 2;
+            pind = 6;
             point1.X = pointList[pind].X;
             point1.Y = pointList[pind].Y;
             point1.Z = pointList[pind].Z;
 
-            pind = 6;
+            pind = 2;
             point2.X = pointList[pind].X;
             point2.Y = pointList[pind].Y;
             point2.Z = pointList[pind].Z;
@@ -787,16 +787,15 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
         #region Other methods
 
         /// <summary>
-        /// Quantity is summed and then the square root is taken, so it is treated as a squared
-        /// length. This equals the length of the space diagonal only when the axes are mutually
-        /// orthogonal.
+        /// The squared axis lengths are summed and then the square root is taken. This equals the
+        /// length of the space diagonal only when the axes are mutually orthogonal.
         /// </summary>
         public double DiagonalLength()
         {
             double result = 0;
-            result += _axis[0].Quantity;
-            result += _axis[1].Quantity;
-            result += _axis[2].Quantity;
+            result += _axis[0].Quantity * _axis[0].Quantity;
+            result += _axis[1].Quantity * _axis[1].Quantity;
+            result += _axis[2].Quantity * _axis[2].Quantity;
 
             return Math.Sqrt(result);
         }

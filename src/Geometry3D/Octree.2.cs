@@ -247,8 +247,38 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
             return child.Insert(data);
         }
 
+        /// <summary>
+        /// Removes the point stored within Eps of data, if there is one. The other points below
+        /// that node are inserted again in its place.
+        /// </summary>
         public void Remove(T data)
-        { }
+        {
+            if (data == null || _node == null)
+                return;
+
+            if (_node.Distance(data) < _eps)
+            {
+                List<T> rest = new List<T>();
+                OctreeIterator<T> it = new OctreeIterator<T>(this);
+                it.Next();
+                while (it.Next() != null)
+                    rest.Add(it.CurrentData);
+                Clear();
+                foreach (T p in rest)
+                    Insert(p);
+                return;
+            }
+
+            // An emptied child is dropped, since the iterator stops at an empty node.
+            int index = CalculateIndex(data);
+            Octree<T> child = GetChild(index);
+            if (child != null)
+            {
+                child.Remove(data);
+                if (child.RootNode == null)
+                    _child[index] = null;
+            }
+        }
 
         /// <summary>
         /// Children are cleared recursively before the references are dropped. An empty root

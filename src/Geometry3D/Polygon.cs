@@ -206,21 +206,18 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
         }
 
         /// <summary>
-        /// Vertex hits are only checked when the first and last points lie within the point
-        /// tolerance of each other. Open polylines go straight to the edge test.
+        /// Vertex hits are checked first, whether or not the first point is repeated at the end,
+        /// then the edges.
         /// </summary>
         public EShapeClassification IsOnEdge(Vector vp, double eps)
         {
-            if (IsClosed())
+            for (int i = 0; i < PointsCount; i++)
             {
-                for (int i = 0; i < PointsCount; i++)
+                Point pt = GetPoint(i);
+                Vector curV = pt.ToVector();
+                if (vp.IsEqual(curV, eps))
                 {
-                    Point pt = GetPoint(i);
-                    Vector curV = pt.ToVector();
-                    if (vp.IsEqual(curV, eps))
-                    {
-                        return EShapeClassification.onVertex;
-                    }
+                    return EShapeClassification.onVertex;
                 }
             }
 

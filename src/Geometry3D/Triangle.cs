@@ -764,9 +764,7 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
 				relation2 = IsInside(p, eps);
 				if (relation2 == EShapeClassification.inside)
 				{
-					// This loop's result is overwritten by the next statement, so B's vertices
-					// never decide the result alone.
-					break;
+					return true;
 				}
 			}
 			relation2 = IsInside(triangleB.GetInnerPoint().ToVector3(), eps);
@@ -1468,6 +1466,14 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
 		/// <returns></returns>
 		public bool BoundingBoxesIntersect(Triangle tB, double eps)
 		{
+			if (this.BoundingBox == null)
+			{
+				UpdateBoundingbox();
+			}
+			if (tB.BoundingBox == null)
+			{
+				tB.UpdateBoundingbox();
+			}
 			// For non-negative eps the library box test is used. For negative eps, any axis the
 			// normal is collinear with is skipped, because a flat triangle's box has zero extent
 			// along that axis.
