@@ -312,8 +312,7 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
             double t2;
 
             // Collinear case: t1 and t2 become projections of l2's endpoints onto l1, measured in
-            // units of l1's length. Overlap is then only reported when both endpoints of l2 fall
-            // within l1.
+            // units of l1's length. The segments intersect when [t1, t2] and [0, 1] overlap.
             if (Math.Abs(tf1) < eps && Math.Abs(tf2) < eps)
             {
                 tf1 = dx1 * dx1 + dy1 * dy1;
@@ -321,7 +320,7 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
                 tf3 = dx1 * dx3 + dy1 * dy3;
                 t1 = tf2 / tf1;
                 t2 = tf3 / tf1;
-
+                return Math.Max(t1, t2) >= -eps && Math.Min(t1, t2) <= 1.0 + eps;
             }
             else
             {
@@ -459,18 +458,15 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
             Line wp = new Line();
             wp.PointA = triangle.GetPoint(2);
             wp.PointB = triangle.GetPoint(0);
-            // A point within 1e-5 of any edge's line counts as inside. The zero test is against
-            // the infinite line, so a point on an edge's extension also returns true here.
-            if (PositionFromPointToLine(_3DPo, pe) == 0 ||
-                PositionFromPointToLine(_3DPo, ew) == 0 ||
-                PositionFromPointToLine(_3DPo, wp) == 0) // three possibilities of the point lying on the triangle
-            {
-                return true;
-            }
-            else if (PositionFromPointToLine(_3DPo, pe) == PositionFromPointToLine(triangle.GetPoint(2), pe) &&
-                PositionFromPointToLine(_3DPo, ew) == PositionFromPointToLine(triangle.GetPoint(0), ew) &&
-                PositionFromPointToLine(_3DPo, wp) == PositionFromPointToLine(triangle.GetPoint(1), wp))
-            {  // ok point lying in the triangle
+            // A point within 1e-5 of an edge's line (position 0) is on that edge when it lies on
+            // the inner side of, or on, the other two edges' lines.
+            int posPe = PositionFromPointToLine(_3DPo, pe);
+            int posEw = PositionFromPointToLine(_3DPo, ew);
+            int posWp = PositionFromPointToLine(_3DPo, wp);
+            if ((posPe == 0 || posPe == PositionFromPointToLine(triangle.GetPoint(2), pe)) &&
+                (posEw == 0 || posEw == PositionFromPointToLine(triangle.GetPoint(0), ew)) &&
+                (posWp == 0 || posWp == PositionFromPointToLine(triangle.GetPoint(1), wp)))
+            {  // ok point lying in the triangle or on its boundary
                 return true;
             }
             return false; // point not lying in triangle or on triangle

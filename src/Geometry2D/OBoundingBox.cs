@@ -94,6 +94,7 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
             get
             {
                 BoundingBox bb = new BoundingBox();
+                bb.Init();
 
                 for (int i = 0; i < 4; i++)
                 {

@@ -242,13 +242,19 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
 				   2 * axy * cosalpha * sinalpha +
 				   ayy * cosalpha * cosalpha;
 
-			// Clockwise order gives a negative area. The sign is flipped so the stored area is
-			// positive.
+			// Clockwise order gives a negative area and moments of turned sign. The signs are
+			// flipped so the stored values are those of the counter-clockwise order.
 			if (A < 0)
 			{
 				A = -A;
 				axx1 = -axx1;
 				ayy1 = -ayy1;
+				axx = -axx;
+				ayy = -ayy;
+				axy = -axy;
+				axx2 = -axx2;
+				ayy2 = -ayy2;
+				axy2 = -axy2;
 			}
 			double dx = axx1 / A;
 			if (dx <= 0) dx = 0;

@@ -119,7 +119,7 @@ namespace CALBETO.Visual.Components.Util.Numerics
 				f=true;
 				for(j=0;j<n-1;j++)
 				{
-					for(k=j+1;k<0;k++)
+					for(k=j+1;k<n;k++)
 					{
 						if(Math.Abs(sm[j,k])<eps)
 						continue;
@@ -127,7 +127,7 @@ namespace CALBETO.Visual.Components.Util.Numerics
 						if(Math.Abs(sm[k,k]-sm[j,j])<eps)
 							t=Math.PI/4;
 						else
-							t=Math.Atan2(2*am[j,k], am[k, k]-am[j, j])/2;
+							t=Math.Atan2(2*sm[j,k], sm[k, k]-sm[j, j])/2;
 
 						c=Math.Cos(t);
 						s=Math.Sin(t);
@@ -135,27 +135,31 @@ namespace CALBETO.Visual.Components.Util.Numerics
 						{
 							for(m=0;m<n;m++)
 							{
-								am[m, j] = am[m, j] * c - am[m, k] * s;
-								am[m, k] = am[m, j] * s - am[m, k] * c;
+								x = am[m, j];
+								am[m, j] = x * c - am[m, k] * s;
+								am[m, k] = x * s + am[m, k] * c;
 							}
 						}
+						// Rows j and k of the rotated matrix; sm keeps one value for (a,b) and (b,a).
 						for(m=0;m<n;m++)
 						{
-							u[m]=c*am[j, m]-s*am[k, m];
-							v[m]=s*am[j, m]+c*am[k, m];
+							u[m]=c*sm[j, m]-s*sm[k, m];
+							v[m]=s*sm[j, m]+c*sm[k, m];
 						}
 						for(m=0;m<j;m++)
-						am[j, m]=u[m];
-						am[j, j]=u[j]*c-u[k]*s;
+						sm[j, m]=u[m];
+						sm[j, j]=u[j]*c-u[k]*s;
 						for(m=0;m<k;m++)
-						am[k, m]=v[m];
-						am[k, j]=0;
-						am[k, k]=v[j]*s+v[k]*c;
+						sm[k, m]=v[m];
+						sm[k, j]=0;
+						sm[k, k]=v[j]*s+v[k]*c;
 
-						for(m=k+1;m<n;m++)
+						for(m=j+1;m<n;m++)
 						{
-							am[m, j] = am[m, j] * c - am[m, k] * s;
-							am[m, k] = am[m, j] * s + am[m, k] * c;
+							if(m != k)
+								sm[m, j] = u[m];
+							if(m > k)
+								sm[m, k] = v[m];
 						}
 					}
 				}
@@ -190,8 +194,7 @@ namespace CALBETO.Visual.Components.Util.Numerics
 				}
 				x[i] /= a[i, i];
 			}
-			// Stops at i > 0, so the backward pass never divides x[0] a second time.
-			for (i = n - 1; i > 0; i--)
+			for (i = n - 1; i >= 0; i--)
 			{
 				x[i] /= a[i, i];
 				for (j = 0; j < i; j++)
@@ -222,9 +225,10 @@ namespace CALBETO.Visual.Components.Util.Numerics
 			{
 				SpMatrixLine s = a[i];
 				// Only columns from Profile up to the diagonal are stored for each row.
+				// Only prescribed (primal) rows carry known values in x.
 				for (j = s.Profile; j < i; j++)
 				{
-					if (a[j].Status == LineStatus.dual)
+					if (a[i].Status == LineStatus.primal && a[j].Status == LineStatus.dual)
 					{
 						x[j] -= s[j] * x[i];
 					}

@@ -52,10 +52,10 @@ namespace CALBETO.Visual.Components.Util.Numerics
         }
 
         /// <summary>
-        /// Copies only values and nodes. The limits stay as the fresh two-element vector from the
-        /// base constructor.
+        /// Copies values, nodes and limits.
         /// </summary>
         public Function_1DL(Function_1DL s)
+            : base(s)
         {
             _u = s._u;
             _z = s._z;
@@ -73,10 +73,10 @@ namespace CALBETO.Visual.Components.Util.Numerics
         }
 
         /// <summary>
-        /// The copy keeps the two values but resets the limits to -1 and 1.
+        /// The copy keeps the two values and the limits.
         /// </summary>
         public Function_1DL2N(Function_1DL2N i)
-            : base(new VMP.Vector(2), -1, 1)
+            : base(new VMP.Vector(2), i.Limits[0], i.Limits[1])
         {
             _u[0] = i.Values()[0];
             _u[1] = i.Values()[1];

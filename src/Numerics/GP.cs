@@ -64,7 +64,7 @@ namespace CALBETO.Visual.Components.Util.Numerics
 
     public static Vector P1Tc()
     {
-      Vector vC = new Vector(1);
+      Vector vC = new Vector(new double[] { 0.3333333333333333, 0.3333333333333333, 0.3333333333333333 });
       return vC;
     }
 

@@ -222,9 +222,9 @@ namespace CALBETO.Visual.Components.Util.VMP
                     {
                         s += this[i, k] * this[k, j];
                     }
-                    // Pivots below 1e-6, including all negative ones, abort with false and leave
-                    // the matrix partly overwritten.
-                    if (this[j, j] < 1e-6)
+                    // Pivots smaller than 1e-6 in size abort with false and leave the matrix
+                    // partly overwritten.
+                    if (System.Math.Abs(this[j, j]) < 1e-6)
                     {
                         return false;
                     }

@@ -74,13 +74,13 @@ namespace CALBETO.Visual.Components.Util.VMP
 		}
 
 		/// <summary>
-		/// Always scales the top-left 3x3 block, whatever the actual size.
+		/// Scales every element.
 		/// </summary>
 		public void Multiply(double dValue)
 		{
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < _dimy; i++)
 			{
-				for (int j = 0; j < 3; j++)
+				for (int j = 0; j < _dimx; j++)
 				{
 					this[i, j] = this[i, j] * dValue;
 				}

@@ -184,10 +184,10 @@ namespace CALBETO.Visual.Components.Util.VMP
 
 		public bool IsOpposite(Vector3 rhs, bool normalized)
 		{
-			// This reference check makes a vector count as opposite to itself.
+			// A vector is not opposite to itself.
 			if (rhs == this)
 			{
-				return true;
+				return false;
 			}
 
 			if (normalized)
