@@ -220,9 +220,7 @@ namespace CALBETO.Visual.Components.Util
         }
 
         /// <summary>
-        /// Checks that each first key exists in other and that each inner key and each value is
-        /// found there, but not that the value sits under the same key, and it does not compare the
-        /// sizes of the inner dictionaries. A null other throws.
+        /// Equal means the same keys with the same value under each. A null other throws.
         /// </summary>
         public bool Equals(DblKeyDictionary<K, T, V> other)
         {
@@ -242,12 +240,14 @@ namespace CALBETO.Visual.Components.Util
                     break;
 
                 Dictionary<T, V> tmpList = other.OuterDictionary[pair.Key];
+                if (tmpList.Count != pair.Value.Count)
+                    result = false;
 
                 foreach (KeyValuePair<T, V> subpair in pair.Value)
                 {
-                    if (!tmpList.ContainsValue(subpair.Value))
-                        result = false;
-                    if (!tmpList.ContainsKey(subpair.Key))
+                    V otherValue;
+                    if (!tmpList.TryGetValue(subpair.Key, out otherValue) ||
+                        !EqualityComparer<V>.Default.Equals(subpair.Value, otherValue))
                         result = false;
                 }
 

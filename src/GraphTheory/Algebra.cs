@@ -53,8 +53,8 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
 		/// <returns>Value of unit.</returns>
 		public override double Unit()
 		{
-			// Unit is 1.0, not 0, so it is not an identity for Concat, which adds its arguments.
-			return 1.0;
+			// Concat adds costs, so its identity is 0.
+			return 0.0;
 		}
 
 		/// <summary> 

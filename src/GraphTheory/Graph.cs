@@ -27,19 +27,9 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
         // Copy-konstruktori.
         // Vertex-kokoelman kohdalta se ei ole "syvä kopio", mutta se ei ole tarpeen,
         // koska se on kuitenkin vain kokoelma osoittimia sisäisten objektien kohdalta.
-        // Lähde-objektin ja kopion kohdalta vertex-kokoelmien käyttö on vain luku -luontoista.
         public Graph (Graph<T, E> g)
         {
-            // The vertex set is shared with the source graph, so adding or removing a vertex in
-            // either graph changes both.
-            _vertices = g._vertices;
-
-            foreach (KeyValuePair<T, GraphLine<T, E>> item in g._rows) {
-                _rows.Add (item.Key, new GraphRow<T, E>(item.Value));
-            }
-            foreach (KeyValuePair<T, GraphLine<T, E>> item in g._columns) {
-                _columns.Add (item.Key, new GraphColumn<T, E> (item.Value));
-            }
+            Equals (g);
         }
 
         /// <summary>
@@ -318,9 +308,8 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
         public QSList<T> TopologicalSorting ()
 		{
 			QSList<T> order = new QSList<T> ();
-			// This is the same object, not a copy: every vertex sorted is removed from this graph,
-			// and on a cycle the graph is left partly emptied.
-			Graph<T, E> localCopy = this;
+			// Vertices are removed from a copy, so this graph stays as it is.
+			Graph<T, E> localCopy = new Graph<T, E> (this);
 			// Each pass takes every vertex with no incoming edges. Example: edges a->b, b->c give
 			// passes {a}, {b}, {c}.
 			while (localCopy.CountVertices () > 0) {
@@ -377,8 +366,8 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
 						// Each cell of the result is the row of 'from' in this graph combined with
 						// the column of 'to' in graph, using the algebra's multiply.
 						E value = Row (from).Multiply (graph.Column (to), a);
-                        // Ei lisätä, jos value == null
-                        if (value != null) {
+                        // Ei lisätä, jos value == Zero (no path)
+                        if (!EqualityComparer<E>.Default.Equals (value, a.Zero ())) {
                             pdgraph.CreateEdge (from, to, value);
                         }
                     }
@@ -401,7 +390,7 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
 				current = this;
 			}
 
-			for (int i = 0; i < exp; i++) {
+			for (int i = 1; i < exp; i++) {
 				Graph<T, E> pow = new Graph<T, E> ();
 				List<T> vertexes = new List<T> (current.Vertices);
 
@@ -410,8 +399,8 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
 						// Jos kaaria löytyy, muodosta uusi...
 						if (current.Row (from) != null && this.Column (to) != null) {
 							E value = current.Row (from).Multiply (this.Column (to), algebra);
-							// Ei lisätä, jos value == null
-							if (value != null) {
+							// Ei lisätä, jos value == Zero (no path)
+							if (!EqualityComparer<E>.Default.Equals (value, algebra.Zero ())) {
 								pow.CreateEdge (from, to, value);
 							}
 						}
@@ -444,16 +433,15 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
                 return this;
             }
 
-            // Clear empties the HashSet before it is replaced, so a vertex set shared with another
-            // graph through copying is emptied in that graph too.
+            // The vertices and edges are copied; CreateEdge puts each new edge into its row and
+            // its column, so nothing is shared with g.
             this.Clear();
             
-            _vertices = g._vertices;
-            foreach (KeyValuePair<T, GraphLine<T, E>> item in g._rows) {
-                _rows.Add (item.Key, new GraphRow<T, E>(item.Value));
+            foreach (T vertex in g._vertices) {
+                CreateVertex (vertex);
             }
-            foreach (KeyValuePair<T, GraphLine<T, E>> item in g._columns) {
-                _columns.Add (item.Key, new GraphColumn<T, E>(item.Value));
+            foreach (Edge<T, E> edge in g.Edges ()) {
+                CreateEdge (edge.From (), edge.To (), edge.Value ());
             }
 
             return this;

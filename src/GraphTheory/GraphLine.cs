@@ -221,18 +221,18 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
         public GraphColumn() : base() { }
 
         /// <summary>
-        /// Unlike GraphRow, these constructors copy no edges, so the new column is empty.
+        /// Like GraphRow, these constructors copy the edges into new Edge objects.
         /// </summary>
         public GraphColumn(GraphColumn<T, E> column)
             : base(column)
         {
-
+            CopyEdges(column);
         }
 
         public GraphColumn(GraphLine<T,E> line)
             : base(line)
         {
-
+            CopyEdges(line);
         }
 
         #endregion
