@@ -1,6 +1,7 @@
 using System;
 using CALBETO.Visual.Components.Util;
 using CALBETO.Visual.Components.Util.Geometry3D;
+using CALBETO.Visual.Components.Util.RuleParser;
 
 namespace Example
 {
@@ -23,6 +24,11 @@ namespace Example
             var a = new Triangle(new Point(0, 0, 0), new Point(4, 0, 0), new Point(0, 4, 0));
             var b = new Triangle(new Point(1, 1, -1), new Point(1, 1, 1), new Point(3, 0.5, 0));
             Console.WriteLine("triangles: {0}", a.IntersectsOrContacts(b, 1e-6, 1e-6, false, false));
+
+            // Rule formulas: parse one and write it back in stored form.
+            var parser = new SmartSetParser(null);
+            parser.Parse("Object_Res(Object(@Length>2[m]&&@{Wall Type}=='Outer'))");
+            Console.WriteLine("rule: {0}", parser.GetParsedFormula(true));
         }
     }
 }

@@ -66,13 +66,13 @@ namespace CALBETO.Visual.Components.Util.RuleParser
             {
                 this.IsWildcard = false;
 
-                // Only sign, decimal point and surrounding white space are allowed, so thousands
-                // separators and exponents fail to parse.
+                // Only sign, decimal point, exponent and surrounding white space are allowed, so
+                // thousands separators fail to parse; GetFormula writes 1E-05 for 0.00001.
                 double rez;
 
                 // Пробуем вначале распознавать число в инвариантной культуре (точка в качестве разделителя целой и дробной части).
                 if (double.TryParse(value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite 
-                    | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out rez))
+                    | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out rez))
                 {
                     // The invariant culture is tried first, so "1.5" reads the same whatever the
                     // user's settings.
@@ -80,7 +80,7 @@ namespace CALBETO.Visual.Components.Util.RuleParser
                 }
                 // Если ошибка, то распознаем число в текущей культуре
                 else if (double.TryParse(value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite
-                    | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out rez))
+                    | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.CurrentCulture, out rez))
                 {
                     // The current culture is the fallback, for example a comma as the decimal
                     // separator.

@@ -320,13 +320,13 @@ namespace CALBETO.Visual.Components.Util.RuleParser
         {
             unit = "";
             double numValue;
-            // The invariant culture is tried first, then the current one. Thousands separators and
-            // exponents are not accepted. On failure the value is 0 and false is returned.
-            if (Double.TryParse(Value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out numValue))
+            // The invariant culture is tried first, then the current one. Thousands separators are
+            // not accepted. On failure the value is 0 and false is returned.
+            if (Double.TryParse(Value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out numValue))
             {
                 value = numValue;
             }
-            else if (Double.TryParse(Value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out numValue))
+            else if (Double.TryParse(Value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowExponent, CultureInfo.CurrentCulture, out numValue))
             {
                 value = numValue;
             }

@@ -27,7 +27,7 @@ namespace CALBETO.Visual.Components.Util.RuleParser
             {
                 charPositionInLine = e.CharPositionInLine;
                 // For a character stream the whole input text is used as the error context.
-                errorInput = stream.Substring(0, stream.Count - 1);
+                errorInput = stream.Substring(0, stream.Count);
             }
             else
             {

@@ -60,20 +60,21 @@ namespace CALBETO.Visual.Components.Util.RuleParser
             if (Children[index] is BracketNode)
             {
                 ++index;
-                // A bracket node opens a group that runs through the next bracket node; everything
-                // in between is copied verbatim.
-                while (index < Children.Count && !(Children[index] is BracketNode))
+                // A bracket node opens a group that runs through its matching closing bracket;
+                // nested brackets are counted and everything in between is copied verbatim.
+                int brackets = 1;
+                while (index < Children.Count && brackets > 0)
                 {
+                    BracketNode bracketNode = Children[index] as BracketNode;
+                    if (bracketNode != null)
+                    {
+                        brackets += bracketNode.OpenBracket ? 1 : -1;
+                    }
                     sb.Append(Children[index].GetFormula(internalFormat));
                     ++index;
                 }
 
-                if (index < Children.Count)
-                {
-                    sb.Append(Children[index].GetFormula(internalFormat));
-                    ++index;
-                }
-                else
+                if (brackets > 0)
                 {
                     // A group that is never closed is reported as an overrun.
                     return Children.Count + 1;

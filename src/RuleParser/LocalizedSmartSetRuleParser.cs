@@ -1,4 +1,3 @@
-using CALBETO.Visual.Components.Constants;
 using Antlr.Runtime;
 
 namespace CALBETO.Visual.Components.Util.RuleParser

@@ -37,22 +37,22 @@ namespace CALBETO.Visual.Components.Util.RuleParser
       Antlr.Runtime.Tree.CommonTree node = (Antlr.Runtime.Tree.CommonTree)t;
       switch (node.Type)
       {
-        case RuleLanguageParser.Root:
-        case RuleLanguageParser.FitItem:
-        case RuleLanguageParser.Item:
-        case RuleLanguageParser.BoQ:
-        case RuleLanguageParser.QTO:
+        case SmartSetRuleParser.QTI_RES:
+        case SmartSetRuleParser.FITITEM_RES:
+        case SmartSetRuleParser.OBJECT_RES:
+        case SmartSetRuleParser.BOQ_RES:
+        case SmartSetRuleParser.QTO_RES:
 
           // QTI is the fallback when node.Type is Root.
           RuleObjectType rootObjectType = RuleObjectType.QTI;
 
-          if (node.Type == RuleLanguageParser.FitItem)
+          if (node.Type == SmartSetRuleParser.FITITEM_RES)
             rootObjectType = RuleObjectType.FitItem;
-          else if (node.Type == RuleLanguageParser.Item)
+          else if (node.Type == SmartSetRuleParser.OBJECT_RES)
             rootObjectType = RuleObjectType.Object;
-          else if (node.Type == RuleLanguageParser.BoQ)
+          else if (node.Type == SmartSetRuleParser.BOQ_RES)
             rootObjectType = RuleObjectType.BoQ;
-          else if (node.Type == RuleLanguageParser.QTO)
+          else if (node.Type == SmartSetRuleParser.QTO_RES)
             rootObjectType = RuleObjectType.QTO;
 
           // Each root-type token replaces TreeRoot, so only the last root seen is kept.
@@ -63,43 +63,43 @@ namespace CALBETO.Visual.Components.Util.RuleParser
 
           break;
 
-        case RuleLanguageParser.Path:
-        case RuleLanguageParser.FitItem_P:
-        case RuleLanguageParser.FitItem_QTI:
-        case RuleLanguageParser.Item_P:
-        case RuleLanguageParser.BoQ_P:
-        case RuleLanguageParser.QTO_P:
-        case RuleLanguageParser.WorkItem_P:
-        case RuleLanguageParser.WorkItem_QTI:
-        case RuleLanguageParser.Activity_P:
-        case RuleLanguageParser.CostElm_P:
-        case RuleLanguageParser.QTODetail_P:
-        case RuleLanguageParser.CostElmQTO_P:
+        case SmartSetRuleParser.QTI:
+        case SmartSetRuleParser.FITITEM:
+        case SmartSetRuleParser.FITITEM_QTI:
+        case SmartSetRuleParser.OBJECT:
+        case SmartSetRuleParser.BOQ:
+        case SmartSetRuleParser.QTO:
+        case SmartSetRuleParser.WORKITEM:
+        case SmartSetRuleParser.WORKITEM_QTI:
+        case SmartSetRuleParser.ACTIVITY:
+        case SmartSetRuleParser.COSTELM:
+        case SmartSetRuleParser.QTODETAIL:
+        case SmartSetRuleParser.COSTELMQTO:
 
           // Path maps to the default QTI.
           RuleObjectType predObjectType = RuleObjectType.QTI;
 
-          if (node.Type == RuleLanguageParser.FitItem_P)
+          if (node.Type == SmartSetRuleParser.FITITEM)
             predObjectType = RuleObjectType.FitItem;
-          else if (node.Type == RuleLanguageParser.FitItem_QTI)
+          else if (node.Type == SmartSetRuleParser.FITITEM_QTI)
             predObjectType = RuleObjectType.FitItem_QTI;
-          else if (node.Type == RuleLanguageParser.Item_P)
+          else if (node.Type == SmartSetRuleParser.OBJECT)
             predObjectType = RuleObjectType.Object;
-          else if (node.Type == RuleLanguageParser.BoQ_P)
+          else if (node.Type == SmartSetRuleParser.BOQ)
             predObjectType = RuleObjectType.BoQ;
-          else if (node.Type == RuleLanguageParser.QTO_P)
+          else if (node.Type == SmartSetRuleParser.QTO)
             predObjectType = RuleObjectType.QTO;
-          else if (node.Type == RuleLanguageParser.WorkItem_P)
+          else if (node.Type == SmartSetRuleParser.WORKITEM)
             predObjectType = RuleObjectType.WorkItem;
-          else if (node.Type == RuleLanguageParser.WorkItem_QTI)
+          else if (node.Type == SmartSetRuleParser.WORKITEM_QTI)
             predObjectType = RuleObjectType.WorkItem_QTI;
-          else if (node.Type == RuleLanguageParser.Activity_P)
+          else if (node.Type == SmartSetRuleParser.ACTIVITY)
             predObjectType = RuleObjectType.Activity;
-          else if (node.Type == RuleLanguageParser.CostElm_P)
+          else if (node.Type == SmartSetRuleParser.COSTELM)
             predObjectType = RuleObjectType.CostElm;
-          else if (node.Type == RuleLanguageParser.QTODetail_P)
+          else if (node.Type == SmartSetRuleParser.QTODETAIL)
             predObjectType = RuleObjectType.QTODetail;
-          else if (node.Type == RuleLanguageParser.CostElmQTO_P)
+          else if (node.Type == SmartSetRuleParser.COSTELMQTO)
             predObjectType = RuleObjectType.CostElmQTO;
 
 
@@ -108,29 +108,29 @@ namespace CALBETO.Visual.Components.Util.RuleParser
           _currentParent = _currentNode;
           break;
 
-        case RuleLanguageParser.And:
-        case RuleLanguageParser.Or:
+        case SmartSetRuleParser.AND:
+        case SmartSetRuleParser.OR:
           LogicalOperatorNode.ELogicalOperatorType eLogicalOperator = LogicalOperatorNode.ELogicalOperatorType.OR;
-          if (node.Type == RuleLanguageParser.And)
+          if (node.Type == SmartSetRuleParser.AND)
             eLogicalOperator = LogicalOperatorNode.ELogicalOperatorType.AND;
           _currentNode = new LogicalOperatorNode(_currentParent, eLogicalOperator);
           _currentNodeStack.Push(_currentNode);
           _currentParent = _currentNode;
           break;
 
-        case RuleLanguageParser.RoundBracketLeft:
-        case RuleLanguageParser.RoundBracketRight:
-          _currentNode = new BracketNode(_currentParent, (node.Type == RuleLanguageParser.RoundBracketLeft));
+        case SmartSetRuleParser.OPEN_BRACKET:
+        case SmartSetRuleParser.CLOSE_BRACKET:
+          _currentNode = new BracketNode(_currentParent, (node.Type == SmartSetRuleParser.OPEN_BRACKET));
           _currentNodeStack.Push(_currentNode);
           break;
 
-        case RuleLanguageParser.CurlyBracketLeft:
-        case RuleLanguageParser.CurlyBracketRight:
-          _currentNode = new CurlyBracketNode(_currentParent, (node.Type == RuleLanguageParser.CurlyBracketLeft));
+        case SmartSetRuleParser.OPEN_CURLY_BRACKET:
+        case SmartSetRuleParser.CLOSE_CURLY_BRACKET:
+          _currentNode = new CurlyBracketNode(_currentParent, (node.Type == SmartSetRuleParser.OPEN_CURLY_BRACKET));
           _currentNodeStack.Push(_currentNode);
           break;
 
-        case RuleLanguageParser.ComparisonOperator:
+        case SmartSetRuleParser.COMPARISON:
           // Unknown operator text falls back to Equal.
           RulePredicate.ComparisonOperatorType opType = RulePredicate.ComparisonOperatorType.Equal;
           switch (node.Text)
@@ -159,43 +159,43 @@ namespace CALBETO.Visual.Components.Util.RuleParser
           _currentParent = _currentNode;
           break;
 
-        case RuleLanguageParser.AttributeName:
+        case SmartSetRuleParser.ATTR_NAME:
           _currentNode = new AttributeNameNode(_currentParent, node.Text);
           _currentNodeStack.Push(_currentNode);
           break;
 
-        case RuleLanguageParser.TextValue:
+        case SmartSetRuleParser.ATTR_TEXTVALUE:
           _currentNode = new TextValueNode(_currentParent, node.Text);
           _currentNodeStack.Push(_currentNode);
           break;
 
-        case RuleLanguageParser.NumberValue:
+        case SmartSetRuleParser.ATTR_NUMBER:
           _currentNode = new NumberValueNode(_currentParent, node.Text);
           _currentNodeStack.Push(_currentNode);
           break;
 
-        case RuleLanguageParser.Unit:
+        case SmartSetRuleParser.ATTR_UNIT:
           _currentNode = new UnitNode(_currentParent, node.Text);
           _currentNodeStack.Push(_currentNode);
           break;
 
-        case RuleLanguageParser.Multiply:
-        case RuleLanguageParser.Divide:
-        case RuleLanguageParser.Plus:
-        case RuleLanguageParser.Minus:
+        case SmartSetRuleParser.MULTIPLY:
+        case SmartSetRuleParser.DIVIDE:
+        case SmartSetRuleParser.PLUS:
+        case SmartSetRuleParser.MINUS:
           RulePredicate.MathOperatorType mathOpType = RulePredicate.MathOperatorType.Undefined;
           switch (node.Type)
           {
-            case RuleLanguageParser.Multiply:
+            case SmartSetRuleParser.MULTIPLY:
               mathOpType = RulePredicate.MathOperatorType.Multiply;
               break;
-            case RuleLanguageParser.Divide:
+            case SmartSetRuleParser.DIVIDE:
               mathOpType = RulePredicate.MathOperatorType.Divide;
               break;
-            case RuleLanguageParser.Plus:
+            case SmartSetRuleParser.PLUS:
               mathOpType = RulePredicate.MathOperatorType.Plus;
               break;
-            case RuleLanguageParser.Minus:
+            case SmartSetRuleParser.MINUS:
               mathOpType = RulePredicate.MathOperatorType.Minus;
               break;
           }
@@ -204,14 +204,14 @@ namespace CALBETO.Visual.Components.Util.RuleParser
           _currentParent = _currentNode;
           break;
 
-        case RuleLanguageParser.Semicolon:
+        case SmartSetRuleParser.SEMICOLON:
           _currentNode = new SemicolonNode(_currentParent);
           _currentNodeStack.Push(_currentNode);
           break;
 
         // An 'all' flag marks its enclosing predicate. The flag itself is a leaf, and the Post
         // switch does nothing extra for it.
-        case RuleLanguageParser.Flag_All:
+        case SmartSetRuleParser.FLAG_ALL:
           _currentNode = new FlagNode(_currentParent);
           _currentNodeStack.Push(_currentNode);
           PredicateNode predNode = _currentParent as PredicateNode;
@@ -246,62 +246,62 @@ namespace CALBETO.Visual.Components.Util.RuleParser
 
       switch (node.Type)
       {
-        case RuleLanguageParser.Root:
-        case RuleLanguageParser.FitItem:
-        case RuleLanguageParser.Item:
-        case RuleLanguageParser.BoQ:
-        case RuleLanguageParser.QTO:
+        case SmartSetRuleParser.QTI_RES:
+        case SmartSetRuleParser.FITITEM_RES:
+        case SmartSetRuleParser.OBJECT_RES:
+        case SmartSetRuleParser.BOQ_RES:
+        case SmartSetRuleParser.QTO_RES:
 
           _currentParent = _currentNode.Parent;
           break;
 
-        case RuleLanguageParser.Path:
-        case RuleLanguageParser.FitItem_P:
-        case RuleLanguageParser.FitItem_QTI:
-        case RuleLanguageParser.Item_P:
-        case RuleLanguageParser.BoQ_P:
-        case RuleLanguageParser.QTO_P:
-        case RuleLanguageParser.WorkItem_P:
-        case RuleLanguageParser.WorkItem_QTI:
-        case RuleLanguageParser.Activity_P:
-        case RuleLanguageParser.CostElm_P:
-        case RuleLanguageParser.QTODetail_P:
-        case RuleLanguageParser.CostElmQTO_P:
+        case SmartSetRuleParser.QTI:
+        case SmartSetRuleParser.FITITEM:
+        case SmartSetRuleParser.FITITEM_QTI:
+        case SmartSetRuleParser.OBJECT:
+        case SmartSetRuleParser.BOQ:
+        case SmartSetRuleParser.QTO:
+        case SmartSetRuleParser.WORKITEM:
+        case SmartSetRuleParser.WORKITEM_QTI:
+        case SmartSetRuleParser.ACTIVITY:
+        case SmartSetRuleParser.COSTELM:
+        case SmartSetRuleParser.QTODETAIL:
+        case SmartSetRuleParser.COSTELMQTO:
 
           _currentParent = _currentNode.Parent;
           break;
 
-        case RuleLanguageParser.And:
-        case RuleLanguageParser.Or:
+        case SmartSetRuleParser.AND:
+        case SmartSetRuleParser.OR:
 
           _currentParent = _currentNode.Parent;
           break;
 
-        case RuleLanguageParser.ComparisonOperator:
+        case SmartSetRuleParser.COMPARISON:
 
           _currentParent = _currentNode.Parent;
           break;
 
 
 
-        case RuleLanguageParser.RoundBracketLeft:
-        case RuleLanguageParser.RoundBracketRight:
+        case SmartSetRuleParser.OPEN_BRACKET:
+        case SmartSetRuleParser.CLOSE_BRACKET:
           break;
-        case RuleLanguageParser.CurlyBracketLeft:
-        case RuleLanguageParser.CurlyBracketRight:
+        case SmartSetRuleParser.OPEN_CURLY_BRACKET:
+        case SmartSetRuleParser.CLOSE_CURLY_BRACKET:
           break;
-        case RuleLanguageParser.AttributeName:
+        case SmartSetRuleParser.ATTR_NAME:
           break;
-        case RuleLanguageParser.TextValue:
+        case SmartSetRuleParser.ATTR_TEXTVALUE:
           break;
-        case RuleLanguageParser.NumberValue:
+        case SmartSetRuleParser.ATTR_NUMBER:
           break;
-        case RuleLanguageParser.Unit:
+        case SmartSetRuleParser.ATTR_UNIT:
           break;
-        case RuleLanguageParser.Multiply:
-        case RuleLanguageParser.Divide:
-        case RuleLanguageParser.Plus:
-        case RuleLanguageParser.Minus:
+        case SmartSetRuleParser.MULTIPLY:
+        case SmartSetRuleParser.DIVIDE:
+        case SmartSetRuleParser.PLUS:
+        case SmartSetRuleParser.MINUS:
           _currentParent = _currentNode.Parent;
           break;
       }

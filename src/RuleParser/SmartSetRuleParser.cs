@@ -110,10 +110,10 @@ internal class SmartSetRuleParser : Parser
     /// Each rule has its own return-scope type holding the built subtree. All of them share this
     /// shape, and Start/Stop mark the first and last token the rule consumed.
     /// </summary>
-    public class smartSetRule_return : ParserRuleReturnScope
+    public class smartSetRule_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -143,7 +143,7 @@ internal class SmartSetRuleParser : Parser
     	    {
     	    	// The rule starts with a nil root. The result-kind token then becomes the real
     	    	// root, and every later piece hangs under it as a child.
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	set1 = (IToken)input.LT(1);
     	    	set1 = (IToken)input.LT(1);
@@ -203,7 +203,7 @@ internal class SmartSetRuleParser : Parser
     	    	    // Pops the follow set pushed before the sub-rule call. Every PushFollow must
     	    	    // be paired with this decrement, or error recovery will consult stale follow
     	    	    // sets.
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    adaptor.AddChild(root_0, orExpression4.Tree);
 
@@ -239,10 +239,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "smartSetRule"
 
-    public class predicate_return : ParserRuleReturnScope
+    public class predicate_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -274,7 +274,7 @@ internal class SmartSetRuleParser : Parser
     	{
     	    // ( QTI | FITITEM | QTODETAIL | COSTELM | COSTELMQTO ) OPEN_BRACKET attrOrExpression ( SEMICOLON FLAG_ALL )? CLOSE_BRACKET
     	    {
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	set6 = (IToken)input.LT(1);
     	    	set6 = (IToken)input.LT(1);
@@ -303,7 +303,7 @@ internal class SmartSetRuleParser : Parser
     	    	PushFollow(FOLLOW_attrOrExpression_in_predicate387);
     	    	attrOrExpression8 = attrOrExpression();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, attrOrExpression8.Tree);
     	    	// ( SEMICOLON FLAG_ALL )?
@@ -359,10 +359,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "predicate"
 
-    public class orExpression_return : ParserRuleReturnScope
+    public class orExpression_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -391,12 +391,12 @@ internal class SmartSetRuleParser : Parser
     	    {
     	    	// OR binds more loosely than AND, because each OR operand is a whole
     	    	// andExpression. "a AND b OR c" parses as OR(AND(a,b), c).
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	PushFollow(FOLLOW_andExpression_in_orExpression407);
     	    	andExpression12 = andExpression();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, andExpression12.Tree);
     	    	// ( OR ^ andExpression )*
@@ -422,7 +422,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_andExpression_in_orExpression413);
     	    	    andExpression14 = andExpression();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    adaptor.AddChild(root_0, andExpression14.Tree);
     	    	} while (true);
@@ -445,10 +445,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "orExpression"
 
-    public class andExpression_return : ParserRuleReturnScope
+    public class andExpression_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -475,12 +475,12 @@ internal class SmartSetRuleParser : Parser
     	{
     	    // atom ( AND ^ atom )*
     	    {
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	PushFollow(FOLLOW_atom_in_andExpression423);
     	    	atom15 = atom();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, atom15.Tree);
     	    	// ( AND ^ atom )*
@@ -506,7 +506,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_atom_in_andExpression429);
     	    	    atom17 = atom();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    adaptor.AddChild(root_0, atom17.Tree);
     	    	} while (true);
@@ -529,10 +529,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "andExpression"
 
-    public class atom_return : ParserRuleReturnScope
+    public class atom_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -585,12 +585,12 @@ internal class SmartSetRuleParser : Parser
     	        case 1 :
     	            // predicate
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	PushFollow(FOLLOW_predicate_in_atom439);
     	            	predicate18 = predicate();
 
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
 
     	            	adaptor.AddChild(root_0, predicate18.Tree);
 
@@ -602,7 +602,7 @@ internal class SmartSetRuleParser : Parser
     	            	// A parenthesised group keeps its OPEN_BRACKET and CLOSE_BRACKET nodes as
     	            	// siblings around the inner expression. The tree therefore contains no
     	            	// single grouping node.
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	OPEN_BRACKET19=(IToken)Match(input,OPEN_BRACKET,FOLLOW_OPEN_BRACKET_in_atom443); 
     	            		OPEN_BRACKET19_tree = (object)adaptor.Create(OPEN_BRACKET19);
@@ -611,7 +611,7 @@ internal class SmartSetRuleParser : Parser
     	            	PushFollow(FOLLOW_orExpression_in_atom445);
     	            	orExpression20 = orExpression();
 
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
 
     	            	adaptor.AddChild(root_0, orExpression20.Tree);
     	            	CLOSE_BRACKET21=(IToken)Match(input,CLOSE_BRACKET,FOLLOW_CLOSE_BRACKET_in_atom447); 
@@ -638,10 +638,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "atom"
 
-    public class attrPredicate_return : ParserRuleReturnScope
+    public class attrPredicate_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -670,12 +670,12 @@ internal class SmartSetRuleParser : Parser
     	    {
     	    	// Exactly one comparison is allowed per attrPredicate. "a = b = c" fails at the
     	    	// second COMPARISON, because nothing loops here.
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	PushFollow(FOLLOW_attrPredicateElement_in_attrPredicate456);
     	    	attrPredicateElement22 = attrPredicateElement();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, attrPredicateElement22.Tree);
     	    	COMPARISON23=(IToken)Match(input,COMPARISON,FOLLOW_COMPARISON_in_attrPredicate458); 
@@ -688,7 +688,7 @@ internal class SmartSetRuleParser : Parser
     	    	PushFollow(FOLLOW_attrPredicateElement_in_attrPredicate461);
     	    	attrPredicateElement24 = attrPredicateElement();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, attrPredicateElement24.Tree);
 
@@ -709,10 +709,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrPredicate"
 
-    public class attrPredicateElement_return : ParserRuleReturnScope
+    public class attrPredicateElement_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -784,7 +784,7 @@ internal class SmartSetRuleParser : Parser
     	        case 1 :
     	            // ATTR_NAME
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	ATTR_NAME25=(IToken)Match(input,ATTR_NAME,FOLLOW_ATTR_NAME_in_attrPredicateElement469); 
     	            		ATTR_NAME25_tree = (object)adaptor.Create(ATTR_NAME25);
@@ -796,7 +796,7 @@ internal class SmartSetRuleParser : Parser
     	        case 2 :
     	            // ATTR_TEXTVALUE
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	ATTR_TEXTVALUE26=(IToken)Match(input,ATTR_TEXTVALUE,FOLLOW_ATTR_TEXTVALUE_in_attrPredicateElement473); 
     	            		ATTR_TEXTVALUE26_tree = (object)adaptor.Create(ATTR_TEXTVALUE26);
@@ -808,7 +808,7 @@ internal class SmartSetRuleParser : Parser
     	        case 3 :
     	            // ATTR_NUMBER ( ATTR_UNIT )?
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	ATTR_NUMBER27=(IToken)Match(input,ATTR_NUMBER,FOLLOW_ATTR_NUMBER_in_attrPredicateElement478); 
     	            		ATTR_NUMBER27_tree = (object)adaptor.Create(ATTR_NUMBER27);
@@ -848,7 +848,7 @@ internal class SmartSetRuleParser : Parser
     	            {
     	            	// A formula must be wrapped in curly brackets on a comparison side. Inside
     	            	// the formula, grouping uses round brackets, parsed by attrFormulaAtom.
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	OPEN_CURLY_BRACKET29=(IToken)Match(input,OPEN_CURLY_BRACKET,FOLLOW_OPEN_CURLY_BRACKET_in_attrPredicateElement486); 
     	            		OPEN_CURLY_BRACKET29_tree = (object)adaptor.Create(OPEN_CURLY_BRACKET29);
@@ -857,7 +857,7 @@ internal class SmartSetRuleParser : Parser
     	            	PushFollow(FOLLOW_attrFormulaAddExpr_in_attrPredicateElement488);
     	            	attrFormulaAddExpr30 = attrFormulaAddExpr();
 
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
 
     	            	adaptor.AddChild(root_0, attrFormulaAddExpr30.Tree);
     	            	CLOSE_CURLY_BRACKET31=(IToken)Match(input,CLOSE_CURLY_BRACKET,FOLLOW_CLOSE_CURLY_BRACKET_in_attrPredicateElement490); 
@@ -884,10 +884,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrPredicateElement"
 
-    public class attrAndExpression_return : ParserRuleReturnScope
+    public class attrAndExpression_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -914,12 +914,12 @@ internal class SmartSetRuleParser : Parser
     	{
     	    // attrAtom ( AND ^ attrAtom )*
     	    {
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	PushFollow(FOLLOW_attrAtom_in_attrAndExpression498);
     	    	attrAtom32 = attrAtom();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, attrAtom32.Tree);
     	    	// ( AND ^ attrAtom )*
@@ -945,7 +945,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_attrAtom_in_attrAndExpression504);
     	    	    attrAtom34 = attrAtom();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    adaptor.AddChild(root_0, attrAtom34.Tree);
     	    	} while (true);
@@ -968,10 +968,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrAndExpression"
 
-    public class attrOrExpression_return : ParserRuleReturnScope
+    public class attrOrExpression_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -998,12 +998,12 @@ internal class SmartSetRuleParser : Parser
     	{
     	    // attrAndExpression ( OR ^ attrAndExpression )*
     	    {
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	PushFollow(FOLLOW_attrAndExpression_in_attrOrExpression514);
     	    	attrAndExpression35 = attrAndExpression();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, attrAndExpression35.Tree);
     	    	// ( OR ^ attrAndExpression )*
@@ -1027,7 +1027,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_attrAndExpression_in_attrOrExpression520);
     	    	    attrAndExpression37 = attrAndExpression();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    adaptor.AddChild(root_0, attrAndExpression37.Tree);
     	    	} while (true);
@@ -1050,10 +1050,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrOrExpression"
 
-    public class attrAtom_return : ParserRuleReturnScope
+    public class attrAtom_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -1108,12 +1108,12 @@ internal class SmartSetRuleParser : Parser
     	        case 1 :
     	            // attrPredicate
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	PushFollow(FOLLOW_attrPredicate_in_attrAtom530);
     	            	attrPredicate38 = attrPredicate();
 
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
 
     	            	adaptor.AddChild(root_0, attrPredicate38.Tree);
 
@@ -1122,7 +1122,7 @@ internal class SmartSetRuleParser : Parser
     	        case 2 :
     	            // OPEN_BRACKET attrOrExpression CLOSE_BRACKET
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	OPEN_BRACKET39=(IToken)Match(input,OPEN_BRACKET,FOLLOW_OPEN_BRACKET_in_attrAtom534); 
     	            		OPEN_BRACKET39_tree = (object)adaptor.Create(OPEN_BRACKET39);
@@ -1131,7 +1131,7 @@ internal class SmartSetRuleParser : Parser
     	            	PushFollow(FOLLOW_attrOrExpression_in_attrAtom536);
     	            	attrOrExpression40 = attrOrExpression();
 
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
 
     	            	adaptor.AddChild(root_0, attrOrExpression40.Tree);
     	            	CLOSE_BRACKET41=(IToken)Match(input,CLOSE_BRACKET,FOLLOW_CLOSE_BRACKET_in_attrAtom538); 
@@ -1158,10 +1158,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrAtom"
 
-    public class multOp_return : ParserRuleReturnScope
+    public class multOp_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -1182,7 +1182,7 @@ internal class SmartSetRuleParser : Parser
     	{
     	    // ( MULTIPLY | DIVIDE )
     	    {
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	set42 = (IToken)input.LT(1);
     	    	// Relies on MULTIPLY and DIVIDE being the adjacent types 29 and 30. The token is
@@ -1217,10 +1217,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "multOp"
 
-    public class addOp_return : ParserRuleReturnScope
+    public class addOp_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -1241,7 +1241,7 @@ internal class SmartSetRuleParser : Parser
     	{
     	    // ( PLUS | MINUS )
     	    {
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	set43 = (IToken)input.LT(1);
     	    	// Relies on PLUS and MINUS being the adjacent types 27 and 28.
@@ -1275,10 +1275,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "addOp"
 
-    public class attrFormulaValue_return : ParserRuleReturnScope
+    public class attrFormulaValue_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -1329,7 +1329,7 @@ internal class SmartSetRuleParser : Parser
     	        case 1 :
     	            // ATTR_NAME
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	ATTR_NAME44=(IToken)Match(input,ATTR_NAME,FOLLOW_ATTR_NAME_in_attrFormulaValue572); 
     	            		ATTR_NAME44_tree = (object)adaptor.Create(ATTR_NAME44);
@@ -1341,7 +1341,7 @@ internal class SmartSetRuleParser : Parser
     	        case 2 :
     	            // ATTR_NUMBER ( ATTR_UNIT )?
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	ATTR_NUMBER45=(IToken)Match(input,ATTR_NUMBER,FOLLOW_ATTR_NUMBER_in_attrFormulaValue577); 
     	            		ATTR_NUMBER45_tree = (object)adaptor.Create(ATTR_NUMBER45);
@@ -1390,10 +1390,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrFormulaValue"
 
-    public class attrFormulaAddExpr_return : ParserRuleReturnScope
+    public class attrFormulaAddExpr_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -1422,12 +1422,12 @@ internal class SmartSetRuleParser : Parser
     	    {
     	    	// Addition sits above multiplication, which gives multiplication the higher
     	    	// precedence. "{a + b * 2}" parses as PLUS(a, MULTIPLY(b, 2)).
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	PushFollow(FOLLOW_attrFormulaMultExpr_in_attrFormulaAddExpr589);
     	    	attrFormulaMultExpr47 = attrFormulaMultExpr();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, attrFormulaMultExpr47.Tree);
     	    	// ( addOp ^ attrFormulaMultExpr )*
@@ -1447,7 +1447,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_addOp_in_attrFormulaAddExpr592);
     	    	    addOp48 = addOp();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    // The operator subtree returned by addOp becomes the new root over the left
     	    	    // operand. This makes "a - b - c" MINUS(MINUS(a,b), c), which is
@@ -1456,7 +1456,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_attrFormulaMultExpr_in_attrFormulaAddExpr595);
     	    	    attrFormulaMultExpr49 = attrFormulaMultExpr();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    adaptor.AddChild(root_0, attrFormulaMultExpr49.Tree);
     	    	} while (true);
@@ -1479,10 +1479,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrFormulaAddExpr"
 
-    public class attrFormulaMultExpr_return : ParserRuleReturnScope
+    public class attrFormulaMultExpr_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -1509,12 +1509,12 @@ internal class SmartSetRuleParser : Parser
     	{
     	    // attrFormulaAtom ( multOp ^ attrFormulaAtom )*
     	    {
-    	    	root_0 = (object)adaptor.GetNilNode();
+    	    	root_0 = (object)adaptor.Nil();
 
     	    	PushFollow(FOLLOW_attrFormulaAtom_in_attrFormulaMultExpr606);
     	    	attrFormulaAtom50 = attrFormulaAtom();
 
-    	    	state.followingStackPointer--;
+    	    	state._fsp--;
 
     	    	adaptor.AddChild(root_0, attrFormulaAtom50.Tree);
     	    	// ( multOp ^ attrFormulaAtom )*
@@ -1534,7 +1534,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_multOp_in_attrFormulaMultExpr609);
     	    	    multOp51 = multOp();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    // Multiplication is left-associative in the same way. "a / b * c" gives
     	    	    // MULTIPLY(DIVIDE(a,b), c).
@@ -1542,7 +1542,7 @@ internal class SmartSetRuleParser : Parser
     	    	    PushFollow(FOLLOW_attrFormulaAtom_in_attrFormulaMultExpr612);
     	    	    attrFormulaAtom52 = attrFormulaAtom();
 
-    	    	    state.followingStackPointer--;
+    	    	    state._fsp--;
 
     	    	    adaptor.AddChild(root_0, attrFormulaAtom52.Tree);
     	    	} while (true);
@@ -1565,10 +1565,10 @@ internal class SmartSetRuleParser : Parser
     }
     // $ANTLR end "attrFormulaMultExpr"
 
-    public class attrFormulaAtom_return : ParserRuleReturnScope
+    public class attrFormulaAtom_return : ParserRuleReturnScope<IToken>
     {
         private object tree;
-        override public object Tree
+        public object Tree
         {
             get { return tree; }
             set { tree = (object) value; }
@@ -1621,12 +1621,12 @@ internal class SmartSetRuleParser : Parser
     	        case 1 :
     	            // attrFormulaValue
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	PushFollow(FOLLOW_attrFormulaValue_in_attrFormulaAtom624);
     	            	attrFormulaValue53 = attrFormulaValue();
 
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
 
     	            	adaptor.AddChild(root_0, attrFormulaValue53.Tree);
 
@@ -1635,7 +1635,7 @@ internal class SmartSetRuleParser : Parser
     	        case 2 :
     	            // OPEN_BRACKET attrFormulaAddExpr CLOSE_BRACKET
     	            {
-    	            	root_0 = (object)adaptor.GetNilNode();
+    	            	root_0 = (object)adaptor.Nil();
 
     	            	OPEN_BRACKET54=(IToken)Match(input,OPEN_BRACKET,FOLLOW_OPEN_BRACKET_in_attrFormulaAtom628); 
     	            		OPEN_BRACKET54_tree = (object)adaptor.Create(OPEN_BRACKET54);
@@ -1644,7 +1644,7 @@ internal class SmartSetRuleParser : Parser
     	            	PushFollow(FOLLOW_attrFormulaAddExpr_in_attrFormulaAtom630);
     	            	attrFormulaAddExpr55 = attrFormulaAddExpr();
 
-    	            	state.followingStackPointer--;
+    	            	state._fsp--;
 
     	            	adaptor.AddChild(root_0, attrFormulaAddExpr55.Tree);
     	            	CLOSE_BRACKET56=(IToken)Match(input,CLOSE_BRACKET,FOLLOW_CLOSE_BRACKET_in_attrFormulaAtom632); 
