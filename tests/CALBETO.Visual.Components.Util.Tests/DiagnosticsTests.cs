@@ -66,7 +66,7 @@ namespace CALBETO.Visual.Components.Util.Tests
 
                 TimeRecorder.SubFolderName = "byHand";
                 TimeRecorder.PrintTimesAll();
-                string printed = File.ReadAllText(Directory.GetFiles(Path.Combine(dir.Path, "byHand")).Single());
+                string printed = string.Concat(Directory.GetFiles(Path.Combine(dir.Path, "byHand")).Select(File.ReadAllText));
                 Assert.Contains("==>Start New Output: group", printed);
                 Assert.Contains("Name[first]", printed);
                 Assert.Contains("Name[second]", printed);

@@ -218,6 +218,9 @@ namespace CALBETO.Visual.Components.Util.Tests
             foreach (Point p in points)
                 octree.Insert(p);
             Assert.Equal(8.0, System.Math.Abs(octree.CalcOptOBB(1e-4).Volume), 2);
+            var aligned = new BoundingBox();
+            octree.CalculateBoundingBox(aligned);
+            Assert.Equal(aligned.Volume, System.Math.Abs(octree.CalcOBB(0, 0, 0).Volume), 9);
         }
 
         [Fact]
