@@ -130,8 +130,10 @@ namespace CALBETO.Visual.Components.Util
                         } while (!AllThreadsAreFinished(workers));
 
                         Timer.Stop();
+                        Timer.Dispose();
                         Timer = null;
 
+                        InterruptThreadEvent.Close();
                         InterruptThreadEvent = null;
                     }
                     else if (workers.Length > 1)

@@ -165,14 +165,16 @@ namespace CALBETO.Visual.Components.Util
 		{
 			// außerhalb des try-Blocks, damit man aus dem Handler eine Exception 
 			// werfen und diese innerhalb des Handlers fangen kann
-			if (_getProgressInfo != null)
+			// The handler is read once, so a subscriber leaving meanwhile cannot make it null.
+			ProgressInfoHandler getProgressInfo = _getProgressInfo;
+			if (getProgressInfo != null)
 			{
 				// With several handlers, all fill the same info, and only the last handler's
 				// return value decides whether polling continues.
 				ProgressInfo info = new ProgressInfo();
 
 				// Solange noch niemand zugehört hat, nichts tun
-				if (!_getProgressInfo(info))
+				if (!getProgressInfo(info))
 				{
 					StopTimerControlledOutput();
 					return;

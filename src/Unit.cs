@@ -206,10 +206,8 @@ namespace CALBETO.Visual.Components.Util
         public static string StartTimingLog(string description, out DateTime startTime)
         {
             startTime = DateTime.Now;
-            // The description becomes part of the format string, so braces in it cause a
-            // FormatException. DateTime.Now is read again, so the printed time can differ slightly
-            // from startTime.
-            return String.Format(description + " [{0}]", DateTime.Now.ToString(TIME_FORMAT));
+            // DateTime.Now is read again, so the printed time can differ slightly from startTime.
+            return String.Format("{0} [{1}]", description, DateTime.Now.ToString(TIME_FORMAT));
         }
 
         /// <summary>
@@ -232,7 +230,7 @@ namespace CALBETO.Visual.Components.Util
             string elapsedString;
             DateTime finishTime;
             GetFinishTimingValues(startTime, out finishTime, out elapsedString);
-            return String.Format(description + " - " + Resources.Components_TXT_ElapsedTime,
+            return description + " - " + String.Format(Resources.Components_TXT_ElapsedTime,
                                  finishTime.ToString(TIME_FORMAT),
                                  elapsedString);
         }
@@ -247,7 +245,7 @@ namespace CALBETO.Visual.Components.Util
         {
             string elapsedString;
             GetFinishTimingValues(startTime, out finishTime, out elapsedString);
-            return String.Format(description + " - " + Resources.Components_TXT_ElapsedTime,
+            return description + " - " + String.Format(Resources.Components_TXT_ElapsedTime,
                                  finishTime.ToString(TIME_FORMAT),
                                  elapsedString);
         }
@@ -293,8 +291,10 @@ namespace CALBETO.Visual.Components.Util
         public static float GetFreeMemory()
         {
             // Windows performance counter; the first NextValue read returns a raw sample.
-            var pc = new System.Diagnostics.PerformanceCounter("Memory", "Available Bytes");
-            return pc.NextValue();
+            using (var pc = new System.Diagnostics.PerformanceCounter("Memory", "Available Bytes"))
+            {
+                return pc.NextValue();
+            }
         }
 
         /// <summary>

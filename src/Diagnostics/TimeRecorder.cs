@@ -215,7 +215,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 
 				TimeSpan timeSpan = time1 - time2;
 
-				if (timeSpan.Seconds > 0)
+				if (timeSpan.TotalSeconds >= 1)
 				{
 					_selectionChangedTimes.Add(new KeyValuePair<string, DateTime>(
 						"Selection Changed Start", time1));
@@ -350,7 +350,8 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 		static void CreateFolder(string folder)
 		{
 			string parent = Path.GetDirectoryName(folder);
-			if (!Directory.Exists(parent))
+			// A relative folder's first part has an empty parent, which needs no creating.
+			if (!String.IsNullOrEmpty(parent) && !Directory.Exists(parent))
 			{
 				CreateFolder(parent);
 			}
@@ -432,6 +433,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 		//Add information from existed file.
 		public static void PrintTimes(string groupName, string output)
 		{
+			StreamWriter sw = null;
 			try
 			{
 				if (_timeListDict[groupName].Count < 1)
@@ -439,7 +441,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 					return;
 				}
 
-				StreamWriter sw = File.AppendText(output);
+				sw = File.AppendText(output);
 				sw.WriteLine();
 				sw.WriteLine();
 				sw.WriteLine("==>Start New Output: " + groupName);
@@ -466,12 +468,16 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 				sw.Close();
 			}
 			catch
-			{ }
+			{
+				// A write that fails midway must not leave the file open.
+				if (sw != null) sw.Close();
+			}
 		}
 
 		//Add information from existed file.
 		public static void PrintTimesInTicks(string groupName, string output)
 		{
+			StreamWriter sw = null;
 			try
 			{
 				if (_timeListDict[groupName].Count < 1)
@@ -479,7 +485,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 					return;
 				}
 
-				StreamWriter sw = File.AppendText(output);
+				sw = File.AppendText(output);
 				sw.WriteLine();
 				sw.WriteLine();
 				sw.WriteLine("==>Start New Output: " + groupName);
@@ -506,7 +512,10 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
 				sw.Close();
 			}
 			catch
-			{ }
+			{
+				// A write that fails midway must not leave the file open.
+				if (sw != null) sw.Close();
+			}
 		}
 
 		public static void ClearLogFile()

@@ -22,11 +22,11 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
             // early.
             if (Handler.ToInt32() > 0)
             {
-                System.Diagnostics.Trace.WriteLine("Connected to mailslot server: {0}", MailSlotServer);
+                System.Diagnostics.Trace.WriteLine(string.Format("Connected to mailslot server: {0}", MailSlotServer));
             }
             else
             {
-                System.Diagnostics.Trace.WriteLine("Cannot connect to mailslot server: {0}", MailSlotServer);
+                System.Diagnostics.Trace.WriteLine(string.Format("Cannot connect to mailslot server: {0}", MailSlotServer));
             }
         }
 
@@ -116,7 +116,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
                 bool ret = External.WriteFile(Handler, currentIOBuffer, (uint)12 + buffer.Length * 2, ref dwWritten, ref overlapped);
                 if (!ret)
                 {
-                    System.Diagnostics.Trace.WriteLine("Cannot send message to mailslot server: {0}", MailSlotServer);
+                    System.Diagnostics.Trace.WriteLine(string.Format("Cannot send message to mailslot server: {0}", MailSlotServer));
                 }
                 // Freed whether or not the write succeeded.
                 Marshal.FreeHGlobal(currentIOBuffer);

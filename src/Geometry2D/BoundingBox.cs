@@ -102,10 +102,10 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
 		/// </summary>
 		public bool CheckIntersection(BoundingBox bbox, double epsilon)
 		{
-			if (MaxX < bbox.MinX + epsilon) return false;
-			if (MaxY < bbox.MinY + epsilon) return false;
-			if (bbox.MaxX < MinX + epsilon) return false;
-			if (bbox.MaxY < MinY + epsilon) return false;
+			if (MaxX <= bbox.MinX + epsilon) return false;
+			if (MaxY <= bbox.MinY + epsilon) return false;
+			if (bbox.MaxX <= MinX + epsilon) return false;
+			if (bbox.MaxY <= MinY + epsilon) return false;
 			return true;
 		}
 

@@ -361,7 +361,7 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
             double ey = l2.PointB.Y - l2.PointA.Y;
 
             // Vertical lines get a slope of 1e10 instead of infinity, so the formula below stays
-            // finite and the result is only close for near-vertical input.
+            // finite; a vertical line's crossing is then taken from its X directly.
             if (Math.Abs(dx) < eps) t1 = 1e10;           // parallel to the Y-Axis
             else t1 = dy / dx;
 
@@ -376,6 +376,8 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
             // Crossing of the two lines in slope form; the result is then checked against both
             // segments because it may lie on the extended lines only.
             Point p = new Point((t1 * ax - t2 * bx + by - ay) / h, (t1 * by - t2 * ay + ax * t1 * t2 - bx * t1 * t2) / h);
+            if (Math.Abs(dx) < eps) p = new Point(ax, by + t2 * (ax - bx));
+            else if (Math.Abs(ex) < eps) p = new Point(bx, ay + t1 * (bx - ax));
 
             if (IsPointOnLine(l1, p) && IsPointOnLine(l2, p))
                 return p;
@@ -417,6 +419,9 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
             if (Math.Abs(h) < eps) return null; // parallel to each other
 
             Point p = new Point((t1 * ax - t2 * bx + by - ay) / h, (t1 * by - t2 * ay + ax * t1 * t2 - bx * t1 * t2) / h);
+            // A vertical line fixes X; its stand-in slope would shift the crossing.
+            if (Math.Abs(dx) < eps) p = new Point(ax, by + t2 * (ax - bx));
+            else if (Math.Abs(ex) < eps) p = new Point(bx, ay + t1 * (bx - ax));
             return p;
         }
 

@@ -535,8 +535,8 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
                         if ((vcB.C[commonIndex1At1] != EShapeClassification.onVertex) || (vcB.Idx[commonIndex1At1] != ((i + 1) % 3)))
                             if ((vcB.C[commonIndex2At1] != EShapeClassification.onVertex) || (vcB.Idx[commonIndex2At1] != ((i + 1) % 3)))
                                 oppositeIndex1At1 = (i + 1) % 3;
-                        if ((vcB.C[commonIndex1At1] == EShapeClassification.onVertex) && (vcB.Idx[commonIndex1At1] == ((i + 1) % 3))
-                            || ((vcB.C[commonIndex2At1] == EShapeClassification.onVertex) && (vcB.Idx[commonIndex2At1] == ((i + 1) % 3))))
+                        if ((vcB.C[commonIndex1At1] == EShapeClassification.onVertex) && (vcB.Idx[commonIndex1At1] == ((i + 2) % 3))
+                            || ((vcB.C[commonIndex2At1] == EShapeClassification.onVertex) && (vcB.Idx[commonIndex2At1] == ((i + 2) % 3))))
                         {
                             break;
                         }
@@ -797,8 +797,8 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
         }
 
         /// <summary>
-        /// Only one triangle is built, from box corners 0, 1 and 3, all placed at the Z of the box
-        /// origin. ps must hold at least four points.
+        /// Two triangles are built, from box corners 0, 1, 3 and 1, 2, 3, all placed at the Z of the
+        /// box origin. ps must hold at least four points.
         /// </summary>
         public static IEnumerable<TTriangle> Tessellate<TTriangle, TVertex>(Geometry2D.OBoundingBox o) 
             where TTriangle : Triangle, new() 
@@ -832,6 +832,18 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
             t1.SetPoint(0, p1);
             t1.SetPoint(1, p2);
             t1.SetPoint(2, p3);
+
+            var t2 = new TTriangle();
+            triangles.Add(t2);
+            int[] corners = { 1, 2, 3 };
+            for (int i = 0; i < 3; i++)
+            {
+                var v = new TVertex();
+                v.X = ps[corners[i]].X;
+                v.Y = ps[corners[i]].Y;
+                v.Z = o.OriginAsVector.Z;
+                t2.SetPoint(i, v);
+            }
             return triangles;
         }
 

@@ -422,9 +422,9 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
             fromMiddleToPosX = fromMiddleToPosX.Scale(2);
             fromMiddleToPosY = fromMiddleToPosY.Scale(2);
             fromMiddleToPosZ = fromMiddleToPosZ.Scale(2);
-            _axis[0] = _axis[0] + fromMiddleToPosX;
-            _axis[1] = _axis[1] + fromMiddleToPosY;
-            _axis[2] = _axis[2] + fromMiddleToPosZ;
+            _axis[0].CopyFrom(_axis[0] + fromMiddleToPosX);
+            _axis[1].CopyFrom(_axis[1] + fromMiddleToPosY);
+            _axis[2].CopyFrom(_axis[2] + fromMiddleToPosZ);
         }
 
         /// <summary>

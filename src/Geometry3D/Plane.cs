@@ -191,7 +191,7 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
       }
       else
       {
-        if ((result.C[0] == result.C[0]) && (Math.Abs(result.D[0] - result.D[1]) < Eps.Point)) return null;
+        if ((result.C[0] == result.C[1]) && (Math.Abs(result.D[0] - result.D[1]) < Eps.Point)) return null;
 
         // Both endpoints are projected onto the plane; the intersection then lies along the
         // projected segment at the ratio D0/(D0-D1). For distances 2 and -1 this is 2/3 of the way

@@ -382,12 +382,18 @@ namespace CALBETO.Visual.Components.Util.GraphTheory
 		// the result will contain edges to directly connected nodes.
 		public Graph<T, E> Power (int exp, Algebra<E> algebra)
 		{
-			// With exp <= 0 the loop does not run and current stays null, so the loop after it
-			// throws.
+			// With exp <= 0 the result is the unit graph: each vertex reaches itself at the
+			// algebra's unit.
 			Graph<T, E> current = null;
 
 			if (exp > 0) {
 				current = this;
+			}
+			else {
+				current = new Graph<T, E> ();
+				foreach (T vertex in _vertices) {
+					current.CreateEdge (vertex, vertex, algebra.Unit ());
+				}
 			}
 
 			for (int i = 1; i < exp; i++) {

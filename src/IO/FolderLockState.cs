@@ -117,7 +117,10 @@ namespace CALBETO.Visual.Components.Util.IO
             set { _statusActionDescr = value; }
         }
 
-        internal EFileAccessState FolderAccessState { get; private set; }
+        /// <summary>
+        /// noAccess until a claim succeeds, so a state opened read-only holds no lock.
+        /// </summary>
+        internal EFileAccessState FolderAccessState { get; private set; } = EFileAccessState.noAccess;
         public string myAction { get { return _statusMyActionDescr; } set { _statusMyActionDescr = value; } }
 
         /// <summary>
@@ -150,8 +153,13 @@ namespace CALBETO.Visual.Components.Util.IO
                         new FileStream(location, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None);
                 };
 
-                // The status file is rewritten only after the lock stream is open.
+                // The status file is rewritten only after the lock stream is open; a failed write
+                // lets the lock go again.
                 retValue = UpdateStatusFile(fileAccess, description);
+                if (retValue == EFileAccessState.noAccess)
+                {
+                    Release();
+                }
             }
             catch (UnauthorizedAccessException ex)
             {
@@ -226,6 +234,30 @@ namespace CALBETO.Visual.Components.Util.IO
             return retState;
         }
 
+
+        /// <summary>
+        /// True when nobody holds the lock file against the given access: the file is missing, or
+        /// it opens now as Claim would open it. Nothing is written.
+        /// </summary>
+        internal bool IsLockFree(FolderLocker.EAccessMode fileAccess)
+        {
+            String location = Path.Combine(_statusFileFolder, _altLockFileName ?? StatusInfoLockFileName);
+            bool reading = (fileAccess == FolderLocker.EAccessMode.ReadAccess);
+            try
+            {
+                new FileStream(location, FileMode.Open, reading ? FileAccess.Read : FileAccess.Write,
+                               reading ? FileShare.Read : FileShare.None).Close();
+                return true;
+            }
+            catch (FileNotFoundException)
+            {
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
 
         /// <summary>
         /// Reads the four lines in the order written. The fourth goes to AccessDescr, not myAction.

@@ -220,8 +220,13 @@ namespace CALBETO.Visual.Components.Util.IO
 
       string user = Resources.Components_TXT_UnknownUser;
 
-      FolderLockState fileState = new FolderLockState();
+      FolderLockState fileState = new FolderLockState(altLockFileName);
       fileState.Folder = Path.GetFullPath(folder);
+      // A lock that can be had now is held by nobody, whatever an old status file still says.
+      if (fileState.IsLockFree(accessMode))
+      {
+        return string.Empty;
+      }
       FolderLockState.EFileAccessState res = fileState.ReadStatusFile();
       switch (res)
       {
@@ -257,7 +262,7 @@ namespace CALBETO.Visual.Components.Util.IO
 
       foreach (FolderLockState s in _lockedCpiFolders)
       {
-        if (s.Folder.ToLower() == fullName && s.AltLockFileName == altLockFileName)
+        if (s.Folder.ToLower() == fullName && s.AltLockFileName == (string.IsNullOrEmpty(altLockFileName) ? null : altLockFileName))
         {
           if ((s.FolderAccessState == FolderLockState.EFileAccessState.claimed && fileAccess == EAccessMode.ReadAccess) ||
             (s.FolderAccessState == FolderLockState.EFileAccessState.claimedForReading && fileAccess == EAccessMode.WriteAccess))
@@ -312,9 +317,10 @@ namespace CALBETO.Visual.Components.Util.IO
       for (int i = 0; i < _lockedCpiFolders.Count; i++)
       {
         FolderLockState s = _lockedCpiFolders[i];
-        if (s.Folder.ToLower() == fullName && s.AltLockFileName == altLockFileName)
+        if (s.Folder.ToLower() == fullName && s.AltLockFileName == (string.IsNullOrEmpty(altLockFileName) ? null : altLockFileName))
         {
-          if (!isLocking)
+          // A folder opened read-only holds no lock, so locking it again tries a new claim.
+          if (!isLocking || s.ReadOnly)
           {
             if (s.ReadOnly)
             {
@@ -373,7 +379,7 @@ namespace CALBETO.Visual.Components.Util.IO
 
       foreach (FolderLockState s in _lockedCpiFolders)
       {
-        if (s.Folder.ToLower() == fullName && s.AltLockFileName == altLockFileName && !s.ReadOnly)
+        if (s.Folder.ToLower() == fullName && s.AltLockFileName == (string.IsNullOrEmpty(altLockFileName) ? null : altLockFileName) && !s.ReadOnly)
         {
           return true;
         }

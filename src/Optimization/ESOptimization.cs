@@ -86,11 +86,10 @@ namespace CALBETO.Visual.Components.Util.Optimization
       {
         // 2. Recombination: create lambda new individuals
         List<ESIndividual> siblings = new List<ESIndividual>();
-        int copyLimit = population.Count - 1;
+        int copyLimit = population.Count;
         for (int i = 0; i < nrSiblings; i++)
         {
-          // Next(copyLimit) is exclusive, so the last individual is never chosen as a parent. With
-          // a single individual copyLimit is 0 and both positions are 0.
+          // Next(copyLimit) is exclusive, so any individual can be chosen as a parent.
           int pos1 = rnd.Next(copyLimit);
           int pos2 = rnd.Next(copyLimit);
           ESIndividual sibling = population[pos1].Crossover(population[pos2]);

@@ -50,9 +50,9 @@ namespace CALBETO.Visual.Components.Util.RuleParser
 
                 // if we have brackets behind string part, cut string to the position behind the first opening bracket 
                 int firstBracket = errorInput.IndexOf('(');
-                // The position is shifted by firstBracket, although the bracket itself is also
-                // dropped. Text longer than 30 characters keeps only its last 27 after a "..."
-                // prefix.
+                // The position is then counted from 1 in the shown text. Text longer than 30
+                // characters keeps only its last 27 after a "..." prefix, and the position moves
+                // with it.
                 if (firstBracket > 0)
                 {
                     errorInput = errorInput.Substring(firstBracket + 1);
@@ -60,6 +60,7 @@ namespace CALBETO.Visual.Components.Util.RuleParser
 
                     if (errorInput.Length > 30)
                     {
+                        charPositionInLine -= errorInput.Length - 30;
                         errorInput = "..." + errorInput.Substring(errorInput.Length - (30 - 3));
                     }
                 }

@@ -221,6 +221,12 @@ namespace CALBETO.Visual.Components.Util.RuleParser
           }
           break;
 
+        // Any other token makes no node, but Post pops once for every node; pushing the current
+        // node again lets that pop leave the stack as it was.
+        default:
+          _currentNodeStack.Push(_currentNode);
+          break;
+
       }
       return t;
     }
@@ -235,8 +241,8 @@ namespace CALBETO.Visual.Components.Util.RuleParser
     {
       Antlr.Runtime.Tree.CommonTree node = (Antlr.Runtime.Tree.CommonTree)t;
 
-      // Tokens that Pre ignores push nothing, so this guard keeps an empty stack from throwing
-      // here.
+      // Tokens that Pre makes no node for push the current node again, so the pop below restores
+      // it. This guard keeps an empty stack from throwing here.
       if (_currentNodeStack.Count == 0 || _currentNode == null)
       {
         return t;

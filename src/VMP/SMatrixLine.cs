@@ -112,10 +112,11 @@ namespace CALBETO.Visual.Components.Util.VMP
                 // Rows with a different line number or length are always unequal.
                 if (_lineNumber == another._lineNumber && Dim == another.Dim)
                 {
+                    // Two zero-length rows with the same line number are equal.
+                    eq = true;
                     for (int i = 0; i < Dim; i++)
                     {
-                        // Exact double comparison with no tolerance. Two zero-length rows with the
-                        // same line number compare as unequal, because eq stays false.
+                        // Exact double comparison with no tolerance.
                         if (_values[i] == another._values[i])
                         {
                             eq = true;

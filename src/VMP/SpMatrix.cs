@@ -24,11 +24,14 @@ namespace CALBETO.Visual.Components.Util.VMP
         // Copy-Constructors:
         public SpMatrix(SpMatrix m)
         {
-            // The lines are shared with the source matrix
+            // Each line is copied, so decomposing one matrix leaves the other as it was.
 
             _dim = m.Dim;
-            // Both matrices share the same line objects, so decomposing one changes the other.
-            _lines = m._lines;
+            _lines = new SpMatrixLine[_dim];
+            for (int i = 0; i < _dim; i++)
+            {
+                _lines[i] = new SpMatrixLine(m._lines[i]);
+            }
         }
 
         public SpMatrix(SMatrix m)

@@ -24,11 +24,15 @@ namespace CALBETO.Visual.Components.Util.VMP
             _lineNumber = p.LineNumber;
             _profile = p.Profile;
             _status = p.Status;
-            // Copies the profile band values; _values is allocated fresh and not copied from p.
-            _vec = new Vector(p._vec.Dim);
-            for (int i = 0; i < p._vec.Dim; i++)
+            // Copies the profile band values; _values is allocated fresh and not copied from p. A
+            // line whose band was dropped by the LineNumber or Profile setter copies without one.
+            if (p._vec != null)
             {
-                _vec[i] = p._vec[i];
+                _vec = new Vector(p._vec.Dim);
+                for (int i = 0; i < p._vec.Dim; i++)
+                {
+                    _vec[i] = p._vec[i];
+                }
             }
         }
         public SpMatrixLine(int dim, int lineNumber, int profile)

@@ -128,8 +128,8 @@ namespace CALBETO.Visual.Components.Util.VMP
 
 		public double AngleBetween(Vector3 rhs)
 		{
-			double cos = CosAngleBetween(rhs);
-			// Math.Acos returns NaN for cosines that rounding has pushed outside [-1, 1].
+			// Rounding can push the cosine just outside [-1, 1], where Math.Acos gives NaN.
+			double cos = Math.Max(-1.0, Math.Min(1.0, CosAngleBetween(rhs)));
 			double res = Math.Acos(cos);
 			return res;
 		}

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace System.Diagnostics
 {
-    public class PerformanceCounter
+    public class PerformanceCounter : IDisposable
     {
         private readonly string _categoryName;
         private readonly string _counterName;
@@ -36,6 +36,13 @@ namespace System.Diagnostics
                 }
             }
             throw new InvalidOperationException("MemAvailable is missing in /proc/meminfo.");
+        }
+
+        /// <summary>
+        /// Holds nothing to free; /proc/meminfo is read and closed on each NextValue.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 }

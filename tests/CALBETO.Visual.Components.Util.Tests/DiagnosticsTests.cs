@@ -74,6 +74,20 @@ namespace CALBETO.Visual.Components.Util.Tests
                 Assert.Contains("==>Total Time Span:", printed);
                 TimeRecorder.InitializeAll();
             }
+
+            // A relative parent folder is made below the working folder, part by part.
+            string relative = "TimeRecords-" + Guid.NewGuid().ToString("N");
+            try
+            {
+                TimeRecorder.StartRecording(relative, "sub", 60000, false);
+                TimeRecorder.RecordTime("group", "first");
+                TimeRecorder.EndRecording();
+                Assert.Single(Directory.GetFiles(Path.Combine(relative, "sub")));
+            }
+            finally
+            {
+                Directory.Delete(relative, true);
+            }
         }
     }
 }

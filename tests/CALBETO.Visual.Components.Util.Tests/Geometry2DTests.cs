@@ -20,6 +20,12 @@ namespace CALBETO.Visual.Components.Util.Tests
             Assert.Null(G2.IntersectionPoint(diagonal, new Line(3, 0, 4, -1)));
             Point q = G2.IntersectionLinesPoint(diagonal, new Line(3, 0, 4, -1));
             Assert.Equal(1.5, q.X, 9);
+            var vertical = new Line(300, 100, 300, 500);
+            var horizontal = new Line(100, 400, 600, 400);
+            Point cross = G2.IntersectionPoint(vertical, horizontal);
+            Assert.Equal(300.0, cross.X, 9);
+            Assert.Equal(400.0, cross.Y, 9);
+            Assert.Equal(300.0, G2.IntersectionLinesPoint(horizontal, vertical).X, 9);
 
             var l1 = new Line(0, 0, 2, 0);
             Assert.True(G2.Intersection(l1, new Line(1, 0, 3, 0)));

@@ -189,6 +189,11 @@ namespace CALBETO.Visual.Components.Util.Tests
             obb.Increase(1);
             Assert.Equal(5.0 * 6 * 14, obb.Volume, 6);
 
+            var flat = new Geometry2D.OBoundingBox();
+            flat.Axis(0, 2, 0);
+            flat.Axis(1, 0, 3);
+            Assert.Equal(6.0, G3.Tessellate<Triangle, Point>(flat).Sum(t => t.Area()), 9);
+
             var unit = new OBoundingBox();
             List<Triangle> faces = unit.Tessellate<Triangle, Point>().ToList();
             Assert.Equal(12, faces.Count);

@@ -124,6 +124,7 @@ namespace CALBETO.Visual.Components.Util.Tests
             Assert.Equal("ac3 ad6 bd3", Describe(g.Power(2, minReal)));
             Assert.Equal("ad4", Describe(g.Power(3, minReal)));
             Assert.Equal(4, g.Power(3, minReal).CountVertices());
+            Assert.Equal("aa0 bb0 cc0 dd0", Describe(g.Power(0, minReal)));
             Assert.Equal(0.0, minReal.Unit());
             Assert.Equal(7.0, minReal.Concat(minReal.Unit(), 7));
 

@@ -154,6 +154,10 @@ namespace CALBETO.Visual.Components.Util.Tests
                 second.Answer = FolderLocker.EInUseAction.OpenReadOnly;
                 Assert.True(second.LockFolderForWriting(folder, "second"));
                 Assert.False(second.IsFolderLockedForWriting(folder));
+                // Opened read-only holds no lock: asking for it again asks the user again.
+                second.Answer = FolderLocker.EInUseAction.Stop;
+                Assert.False(second.LockFolderForWriting(folder, "second"));
+                Assert.Equal(3, second.Messages.Count);
                 second.ReleaseWriteLock(folder);
 
                 // Retry after the first has let go gives the second write access.
@@ -162,6 +166,16 @@ namespace CALBETO.Visual.Components.Util.Tests
                 Assert.True(second.LockFolderForWriting(folder, "second"));
                 Assert.True(second.IsFolderLockedForWriting(folder));
                 Assert.False(first.IsFolderLockedForWriting(folder));
+                // The status file still names the last holder, but the lock is gone.
+                second.ReleaseWriteLock(folder);
+                Assert.False(first.IsFolderLockedByOtherUser(folder, null, FolderLocker.EAccessMode.WriteAccess));
+
+                // An empty alternative name is the default lock file, and releases it too.
+                second.Answer = FolderLocker.EInUseAction.Stop;
+                second.BeforeAnswer = null;
+                Assert.True(first.LockFolderForWriting(folder, "first", ""));
+                first.ReleaseWriteLock(folder, "");
+                Assert.True(second.LockFolderForWriting(folder, "second"));
             }
         }
 
@@ -190,7 +204,18 @@ namespace CALBETO.Visual.Components.Util.Tests
             using (var dir = new TempFolder())
             using (var locker = new TestLocker())
             {
-                Assert.Equal(Resources.Components_TXT_UnknownUser, locker.GetExternalUser(dir.Path, null, FolderLocker.EAccessMode.WriteAccess));
+                Assert.Equal(string.Empty, locker.GetExternalUser(dir.Path, null, FolderLocker.EAccessMode.WriteAccess));
+                Assert.False(locker.IsFolderLockedByOtherUser(dir.Path, null, FolderLocker.EAccessMode.WriteAccess));
+                using (new FileStream(Path.Combine(dir.Path, "cpistatus.lock"), FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    Assert.Equal(Resources.Components_TXT_UnknownUser, locker.GetExternalUser(dir.Path, null, FolderLocker.EAccessMode.WriteAccess));
+                }
+
+                // A status file that cannot be written lets the lock file go again.
+                Directory.CreateDirectory(Path.Combine(dir.Path, "cpistatus.info"));
+                Assert.False(locker.LockFolderForWriting(dir.Path, "writing"));
+                new FileStream(Path.Combine(dir.Path, "cpistatus.lock"), FileMode.Open, FileAccess.Write, FileShare.None).Close();
+                locker.Messages.Clear();
 
                 string missing = Path.Combine(dir.Path, "missing");
                 Assert.False(locker.LockFolderForWriting(missing, "writing"));

@@ -20,6 +20,9 @@ namespace CALBETO.Visual.Components.Util.Tests
             Vector n = new Vector(new double[] { 3, 4 }).Normalize();
             Assert.Equal(0.6, n[0], 12);
             Assert.Equal(System.Math.PI / 2, x.AngleBetween(y), 9);
+            var a = new Vector3(0.2827292239678694, 0.6153464082699951, 0.7042515355647782);
+            double k = 7.0179667542772215;
+            Assert.Equal(0.0, a.AngleBetween(new Vector3(a.X * k, a.Y * k, a.Z * k)));
 
             var minusX = new Vector3(-2, 0, 0);
             Assert.True(x.IsParallel(new Vector3(2, 0, 0), false));
@@ -121,6 +124,18 @@ namespace CALBETO.Visual.Components.Util.Tests
             Assert.Equal(1.0, x[2], 12);
             // The reaction at the prescribed line is its row times the solution.
             Assert.Equal(3.0, bc[2], 12);
+
+            // A copy is decomposed on its own lines.
+            var original = new SpMatrix(new SMatrix(2, new double[] { 4, 2, 3 }));
+            original[0].Status = original[1].Status = LineStatus.dual;
+            new SpMatrix(original).Decompose();
+            Assert.Equal(4.0, original[0][0]);
+
+            // Lines whose profile was set but whose bands are not yet made copy too.
+            var profiled = new SpMatrix(2);
+            int errorLine = -1;
+            profiled.SetLeftProfile(2, new[] { 0, 1 }, ref errorLine);
+            new SpMatrix(profiled).init();
         }
 
         [Fact]

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using Antlr.Runtime;
+using Antlr.Runtime.Tree;
 using CALBETO.Visual.Components.Localization.Properties;
 using CALBETO.Visual.Components.Util.RuleParser;
 using Xunit;
@@ -106,6 +108,22 @@ namespace CALBETO.Visual.Components.Util.Tests
         {
             Assert.Equal(formula, RoundTrip(formula, true));
             Assert.Equal(formula, RoundTrip(RoundTrip(formula, true), true));
+        }
+
+        [Fact]
+        public void TreeNodeWithoutRuleNodeLeavesTheOthersInPlace()
+        {
+            const string formula = "Object_Res(Object(@a == 1) && Object(@b == 2))";
+            var parser = new LocalizedSmartSetRuleParser(new CommonTokenStream(new LocalizedSmartSetRuleLexer(new ANTLRStringStream(formula))));
+            var tree = (CommonTree)parser.smartSetRule().Tree;
+            var comparison = (CommonTree)tree.GetFirstChildWithType(SmartSetRuleParser.AND)
+                .GetChild(0).GetChild(1);
+            Assert.Equal(SmartSetRuleParser.COMPARISON, comparison.Type);
+            comparison.InsertChild(1, new CommonTree(new CommonToken(SmartSetRuleParser.WHITESPACE, " ")));
+
+            var generator = new SyntaxTreeGenerator();
+            new TreeVisitor(parser.TreeAdaptor).Visit(tree, generator);
+            Assert.Equal(formula, generator.TreeRoot.GetFormula(true));
         }
 
         [Fact]
