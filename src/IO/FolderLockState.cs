@@ -55,6 +55,15 @@ namespace CALBETO.Visual.Components.Util.IO
         /// </summary>
         public string AltLockFileName { get { return _altLockFileName; } }
 
+        /// <summary>
+        /// True when this state uses the given alternative lock file name; as in the constructor, a
+        /// null or empty name means the default one.
+        /// </summary>
+        internal bool UsesLockFile(string altLockFileName)
+        {
+            return _altLockFileName == (String.IsNullOrEmpty(altLockFileName) ? null : altLockFileName);
+        }
+
         internal enum EFileAccessState
         {
             claimed,           // CPI file claimed for writing

@@ -262,7 +262,7 @@ namespace CALBETO.Visual.Components.Util.IO
 
       foreach (FolderLockState s in _lockedCpiFolders)
       {
-        if (s.Folder.ToLower() == fullName && s.AltLockFileName == (string.IsNullOrEmpty(altLockFileName) ? null : altLockFileName))
+        if (s.Folder.ToLower() == fullName && s.UsesLockFile(altLockFileName))
         {
           if ((s.FolderAccessState == FolderLockState.EFileAccessState.claimed && fileAccess == EAccessMode.ReadAccess) ||
             (s.FolderAccessState == FolderLockState.EFileAccessState.claimedForReading && fileAccess == EAccessMode.WriteAccess))
@@ -317,7 +317,7 @@ namespace CALBETO.Visual.Components.Util.IO
       for (int i = 0; i < _lockedCpiFolders.Count; i++)
       {
         FolderLockState s = _lockedCpiFolders[i];
-        if (s.Folder.ToLower() == fullName && s.AltLockFileName == (string.IsNullOrEmpty(altLockFileName) ? null : altLockFileName))
+        if (s.Folder.ToLower() == fullName && s.UsesLockFile(altLockFileName))
         {
           // A folder opened read-only holds no lock, so locking it again tries a new claim.
           if (!isLocking || s.ReadOnly)
@@ -379,7 +379,7 @@ namespace CALBETO.Visual.Components.Util.IO
 
       foreach (FolderLockState s in _lockedCpiFolders)
       {
-        if (s.Folder.ToLower() == fullName && s.AltLockFileName == (string.IsNullOrEmpty(altLockFileName) ? null : altLockFileName) && !s.ReadOnly)
+        if (s.Folder.ToLower() == fullName && s.UsesLockFile(altLockFileName) && !s.ReadOnly)
         {
           return true;
         }

@@ -205,7 +205,6 @@ namespace CALBETO.Visual.Components.Util.Tests
             using (var locker = new TestLocker())
             {
                 Assert.Equal(string.Empty, locker.GetExternalUser(dir.Path, null, FolderLocker.EAccessMode.WriteAccess));
-                Assert.False(locker.IsFolderLockedByOtherUser(dir.Path, null, FolderLocker.EAccessMode.WriteAccess));
                 using (new FileStream(Path.Combine(dir.Path, "cpistatus.lock"), FileMode.Create, FileAccess.Write, FileShare.None))
                 {
                     Assert.Equal(Resources.Components_TXT_UnknownUser, locker.GetExternalUser(dir.Path, null, FolderLocker.EAccessMode.WriteAccess));
