@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using System.Text;
 
 namespace CALBETO.Visual.Components.Util
@@ -12,7 +11,6 @@ namespace CALBETO.Visual.Components.Util
 	{
 		#region Variablen
 		private System.Timers.Timer _timer;
-		private ProgressInfoHandler _getProgressInfo;
 		private bool _runProgress;
 		
 		/// <summary>
@@ -77,31 +75,7 @@ namespace CALBETO.Visual.Components.Util
 		/// Das Event, das die Console-Nachrichten verteilt.
 		/// Subscriber fügen ihre Handler mit dem += Operator hinzu.
 		/// </summary>
-		public event ProgressInfoHandler GetProgressInfo
-		{
-			add {
-				// Compare-exchange loop, retried until no other thread changed the field between
-				// read and write, so concurrent subscriptions are not lost.
-				ProgressInfoHandler current = _getProgressInfo;
-				ProgressInfoHandler previous;
-				do
-				{
-					previous = current;
-					ProgressInfoHandler combined = (ProgressInfoHandler)Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref _getProgressInfo, combined, previous);
-				} while (current != previous);
-			}
-			remove {
-				ProgressInfoHandler current = _getProgressInfo;
-				ProgressInfoHandler previous;
-				do
-				{
-					previous = current;
-					ProgressInfoHandler reduced = (ProgressInfoHandler)Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref _getProgressInfo, reduced, previous);
-				} while (current != previous);
-			}
-		}
+		public event ProgressInfoHandler GetProgressInfo;
 
 		public TimedProgressAdapter() 
 		{
@@ -120,7 +94,7 @@ namespace CALBETO.Visual.Components.Util
 			ProgressInfo info = new ProgressInfo();
 
 			// Solange noch niemand zugehört hat, nichts tun
-			if (_getProgressInfo != null && _getProgressInfo(info))
+			if (GetProgressInfo != null && GetProgressInfo(info))
 			{
 				// Den Start in jedem Fall auch ohne Timer ausgeben
 				DoProgressOutput(info);
@@ -166,7 +140,7 @@ namespace CALBETO.Visual.Components.Util
 			// außerhalb des try-Blocks, damit man aus dem Handler eine Exception 
 			// werfen und diese innerhalb des Handlers fangen kann
 			// The handler is read once, so a subscriber leaving meanwhile cannot make it null.
-			ProgressInfoHandler getProgressInfo = _getProgressInfo;
+			ProgressInfoHandler getProgressInfo = GetProgressInfo;
 			if (getProgressInfo != null)
 			{
 				// With several handlers, all fill the same info, and only the last handler's

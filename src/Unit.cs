@@ -107,9 +107,9 @@ namespace CALBETO.Visual.Components.Util
 
     public sealed class Math
     {
-        public static readonly double PI = 3.141592653589793;
-        public static readonly double PI2 = 6.283185307179586;
-        public static readonly double PI0_5 = 1.5707963267948966;
+        public static readonly double PI = System.Math.PI;
+        public static readonly double PI2 = 2 * System.Math.PI;
+        public static readonly double PI0_5 = System.Math.PI / 2;
     }
 
     /// <summary>
@@ -139,7 +139,7 @@ namespace CALBETO.Visual.Components.Util
 
             int len = str.Length;
             long hashval = 0;
-            long c = ((long)(65536)) % theBigPrime;
+            long c = 65536 % theBigPrime;
 
             for (int i = 0; i < len; i++)
             {

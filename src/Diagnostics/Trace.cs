@@ -17,7 +17,7 @@ namespace CALBETO.Visual.Components.Util.Diagnostics
         {
             // Opened once per process in the type initializer; later failures to open are never
             // retried.
-            Handler = External.CreateFile(MailSlotServer, FileAccess.Write, FileShare.ReadWrite, 0, FileMode.OpenOrCreate, (FileAttributes)((uint)FileAttributes.Normal), IntPtr.Zero);
+            Handler = External.CreateFile(MailSlotServer, FileAccess.Write, FileShare.ReadWrite, 0, FileMode.OpenOrCreate, FileAttributes.Normal, IntPtr.Zero);
             // A zero or negative handle counts as not connected, so Write and SendMessage return
             // early.
             if (Handler.ToInt32() > 0)
