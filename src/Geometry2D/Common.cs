@@ -453,7 +453,6 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
         // tests whether the point lies in the triangle or touches a boundary
         public static bool PointInTriangle(Point point, Triangle triangle)
         {
-            Point _3DPo = point;
             Line pe = new Line();
             pe.PointA = triangle.GetPoint(0);
             pe.PointB = triangle.GetPoint(1);
@@ -465,9 +464,9 @@ namespace CALBETO.Visual.Components.Util.Geometry2D
             wp.PointB = triangle.GetPoint(0);
             // A point within 1e-5 of an edge's line (position 0) is on that edge when it lies on
             // the inner side of, or on, the other two edges' lines.
-            int posPe = PositionFromPointToLine(_3DPo, pe);
-            int posEw = PositionFromPointToLine(_3DPo, ew);
-            int posWp = PositionFromPointToLine(_3DPo, wp);
+            int posPe = PositionFromPointToLine(point, pe);
+            int posEw = PositionFromPointToLine(point, ew);
+            int posWp = PositionFromPointToLine(point, wp);
             if ((posPe == 0 || posPe == PositionFromPointToLine(triangle.GetPoint(2), pe)) &&
                 (posEw == 0 || posEw == PositionFromPointToLine(triangle.GetPoint(0), ew)) &&
                 (posWp == 0 || posWp == PositionFromPointToLine(triangle.GetPoint(1), wp)))

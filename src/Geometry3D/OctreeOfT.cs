@@ -15,7 +15,7 @@ namespace CALBETO.Visual.Components.Util.Geometry3D
         Octree<T>[] _child = null;
         double _eps;
         /// <summary>
-        /// Pr¼zisionstiefe auf der Achse
+        /// Präzisionstiefe auf der Achse
         /// </summary>
         int _precision;
 
