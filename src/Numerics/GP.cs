@@ -12,7 +12,7 @@ namespace CALBETO.Visual.Components.Util.Numerics
     /// Cached and returned by reference, so changing the returned vector alters it for every
     /// caller.
     /// </summary>
-    private static readonly Vector ___vgp_P2c = new Vector(new double[] { -0.577350269189626, 0.577350269189626 });
+    private static readonly Vector _p2c = new Vector(new double[] { -0.577350269189626, 0.577350269189626 });
 
     public static double P1c()
     {
@@ -28,7 +28,7 @@ namespace CALBETO.Visual.Components.Util.Numerics
     {
       get
       {
-        return ___vgp_P2c;
+        return _p2c;
       }
     }
 

@@ -139,7 +139,7 @@ namespace CALBETO.Visual.Components.Util.VMP
 			: base(dimx, dimx)
 		{
 			SMatrixLine line = new SMatrixLine(dimx * (dimx + 1) / 2);
-			_rows.SetValue(line, (int)0);
+			_rows.SetValue(line, 0);
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace CALBETO.Visual.Components.Util.VMP
 
 			SMatrixLine line = new SMatrixLine(dimx * (dimx + 1) / 2);
 
-			_rows.SetValue(line, (int)0);
+			_rows.SetValue(line, 0);
 
 			for (i = 0; i < dimx; i++)
 			{
